@@ -1,4 +1,3 @@
-using PS.MechSys;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Xml.Linq;
 using System.IO;

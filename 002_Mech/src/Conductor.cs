@@ -471,8 +471,8 @@ namespace Mech
                 pdf.WriteHeader("Систематический расчет", 3);
                 pdf.WriteLn($"Из уравнения состояния находим характеристики {Name} в нормальном режиме для сочетаний климатических условий по ПУЭ 2.5.71:");
                 var tbl = pdf.document.LastSection.AddTable();
-                tbl.Borders.Style = MigraDoc.DocumentObjectModel.BorderStyle.Single;
-                tbl.Rows.Height = MigraDoc.DocumentObjectModel.Unit.FromMillimeter(6);
+                tbl.Borders.Style = MigraDocCore.DocumentObjectModel.BorderStyle.Single;
+                tbl.Rows.Height = MigraDocCore.DocumentObjectModel.Unit.FromMillimeter(6);
                 int total_columns = 6;
                 for (int i = 0; i < total_columns; i++)
                 {
@@ -644,7 +644,7 @@ namespace Mech
         }
         public double GetClearance(LineEnvironment.TypeOfTerrain type)
         {
-            if (type == LineEnvironment.TypeOfTerrain.population)
+            if (type == LineEnvironment.TypeOfTerrain.Populated)
                 return this.Clearance_pop;
             else
                 return this.Clearance_unpop;

@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.Rendering;
-using PdfSharp.Pdf;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.Rendering;
+using PdfSharpCore.Pdf;
+using MigraDocCore.DocumentObjectModel.Tables;
 
 namespace Mech
 {
@@ -38,7 +38,7 @@ namespace Mech
         Style style3 = document.Styles["Heading3"];
         style3.Font.Size = 10;
         style3.Font.Bold = true;
-        style2.Font.Color = Colors.Black;
+        style3.Font.Color = Colors.Black;
         style3.Font.Italic = true;
         style3.ParagraphFormat.SpaceBefore = 6;
         style3.ParagraphFormat.SpaceAfter = 0;
@@ -55,11 +55,11 @@ namespace Mech
         pageSetup.RightMargin = Unit.FromMillimeter(8);
         pageSetup.TopMargin = Unit.FromMillimeter(8);
         pageSetup.BottomMargin = Unit.FromMillimeter(8);
-        pageSetup.SectionStart = MigraDoc.DocumentObjectModel.BreakType.BreakNextPage;
+        pageSetup.SectionStart = MigraDocCore.DocumentObjectModel.BreakType.BreakNextPage;
         pageSetup.PageFormat = PageFormat.A4;
 
         // Page orientation.
-        pageSetup.Orientation = MigraDoc.DocumentObjectModel.Orientation.Portrait;
+        pageSetup.Orientation = MigraDocCore.DocumentObjectModel.Orientation.Portrait;
 
 
         // The section exists before any writing. WriteLn reads LastSection.LastParagraph, and this
@@ -72,7 +72,7 @@ namespace Mech
         public void Save(string filename)
         {
 
-           PdfDocumentRenderer pdfRenderer = new PdfDocumentRenderer(true, PdfFontEmbedding.Default);
+           PdfDocumentRenderer pdfRenderer = new PdfDocumentRenderer(true);
             pdfRenderer.Document = document;
 
             pdfRenderer.RenderDocument();
@@ -190,7 +190,7 @@ namespace Mech
             p.AddText(txt);
         }
     
-    public void WriteToCell(MigraDoc.DocumentObjectModel.Tables.Cell cell, string txt)
+    public void WriteToCell(MigraDocCore.DocumentObjectModel.Tables.Cell cell, string txt)
         {
             Paragraph p = cell.AddParagraph();
 

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 
 namespace Mech
 {
@@ -26,7 +26,7 @@ namespace Mech
 
         public void WriteTableOfWires(LineEnvironment env, OutPDF pdf)
         {
-            MigraDoc.DocumentObjectModel.Section section = pdf.document.AddSection();
+            MigraDocCore.DocumentObjectModel.Section section = pdf.document.AddSection();
 
             section.PageSetup.Orientation = Orientation.Landscape;
 
@@ -46,7 +46,7 @@ namespace Mech
             pdf.WriteLn("");
 
 
-            MigraDoc.DocumentObjectModel.Tables.Table table = section.AddTable();
+            MigraDocCore.DocumentObjectModel.Tables.Table table = section.AddTable();
             table.Borders.Style = BorderStyle.Single;
 
             table.AddColumn(Unit.FromMillimeter(75));
