@@ -67,15 +67,15 @@ namespace IXDELOR
             this._name = name;
             this._tmax = tmax;
             this._diameter = diameter;
-            // Only the two listed 10 kV type IDs map to v_10. Every other type, including unknown
-            // or null types, is treated as v_6.
+            // Only the two listed 10 kV type IDs map to MV. Every other type, including unknown
+            // or null types, is treated as LV.
             if (idType == "OHLwire10" || idType == "ucabel10")
             {
-                this._voltage = Mech.Conductor.voltage.v_10;
+                this._voltage = Mech.Conductor.voltage.MV;
             }
             else
             {
-                this._voltage = Mech.Conductor.voltage.v_6;
+                this._voltage = Mech.Conductor.voltage.LV;
             }
 
         }

@@ -438,6 +438,24 @@ namespace IXDELOR
                     
                 }
             }
+            else if (itemType == "dwgobject")
+            {
+                if (System.Windows.MessageBox.Show("Удалить " + itemName + "?",
+                        "Удаление",
+                        System.Windows.MessageBoxButton.OKCancel,
+                        System.Windows.MessageBoxImage.Exclamation) == System.Windows.MessageBoxResult.OK)
+                {
+                    try
+                    {
+                        DAL.RemoveDwgobject(itemName);
+                        CreateMainNode();
+                    }
+                    catch (System.Exception ex)
+                    {
+                        System.Windows.MessageBox.Show(ex.Message);
+                    }
+                }
+            }
         }
 
         private void panel_MouseEnter(object sender, MouseEventArgs e)

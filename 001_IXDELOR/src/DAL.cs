@@ -12,7 +12,6 @@ using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.ApplicationServices;
 using System.Security.Policy;
 using System.Reflection;
-using System.IO.Compression;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Core;
 using MySql.Data.MySqlClient;

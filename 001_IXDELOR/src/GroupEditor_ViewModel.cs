@@ -88,7 +88,7 @@ namespace IXDELOR
                           if (_row.RowState == DataRowState.Deleted) continue;
                           if (_row.RowState == DataRowState.Detached) continue;
 
-                          var item = new Part(_row.Field<string>("item_name"), 1, true);
+                          var item = new Part(_row.Field<string>("item_name"), 1, true, string.Empty);
                           usedParts.Add(item);
                       }
                       Form1_Elements form1 = new Form1_Elements(Form1_Elements.filterMode.groupEditor_Replace, usedParts);
@@ -99,7 +99,7 @@ namespace IXDELOR
                       if (form1.DialogResult == System.Windows.Forms.DialogResult.OK
                           && form1.replacingOK == false)
                       {
-                          var item = new Part(form1.selectedItemName, 1, true);
+                          var item = new Part(form1.selectedItemName, 1, true, string.Empty);
                           var currentRow = SelectedRow.Row;
 
                           currentRow.SetField<string>("heading", item.TargetHeaderName);
@@ -167,13 +167,13 @@ namespace IXDELOR
                           if (_row.RowState == DataRowState.Deleted) continue;
                           if (_row.RowState == DataRowState.Detached) continue;
 
-                          var item = new Part(_row.Field<string>("item_name"), 1, true);
+                          var item = new Part(_row.Field<string>("item_name"), 1, true, string.Empty);
                           usedParts.Add(item);
                       }
                       Form1_Elements form1 = new Form1_Elements(Form1_Elements.filterMode.groupEditor_Add, usedParts);
                       if (Autodesk.AutoCAD.ApplicationServices.Application.ShowModalDialog(form1) == System.Windows.Forms.DialogResult.OK)
                       {
-                          var item = new Part(form1.selectedItemName, 1, true);
+                          var item = new Part(form1.selectedItemName, 1, true, string.Empty);
                           var newRow = DataTbl.NewRow();
                           newRow.SetField<string>("heading", item.TargetHeaderName);
                           newRow.SetField<string>("longName", item.LongName);
@@ -182,8 +182,8 @@ namespace IXDELOR
                           newRow.SetField<string>("weight", item.WeightToString);
 
                           // With a quantity of zero or less, the object cells stay null.
-                          // TrimEnd('0') makes "2.50" into "2.5", but it also makes "10" into "1"
-                          // when the value has no decimal part.
+                          // Written as a double, like the table's other cells: "2.50" becomes
+                          // "2.5" and 10 stays "10".
                           decimal val = form1.quantity;
                           if (val > 0)
                           {
@@ -191,7 +191,7 @@ namespace IXDELOR
                               {
                                   if (clmn.ColumnName == "heading" | clmn.ColumnName == "longName" | clmn.ColumnName == "item_name"
                                       | clmn.ColumnName == "unit" | clmn.ColumnName == "weight" | clmn.ColumnName == "total") continue;
-                                  newRow.SetField<string>(clmn.ColumnName, val.ToString(culture).TrimEnd('0'));
+                                  newRow.SetField<string>(clmn.ColumnName, ((double)val).ToString(culture));
                               }
                           }
 

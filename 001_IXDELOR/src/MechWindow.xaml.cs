@@ -322,7 +322,7 @@ namespace IXDELOR
                                     MessageBox.Show("Проводники разного напряжения не могут принадлежать одному фидеру", "Ошибка", MessageBoxButton.OK, MessageBoxImage.Warning);
                                     return;
                                 }
-                                Feeder feeder = new Feeder(new List<Conductor>(), feederGroup.Key);
+                                Feeder feeder = new Feeder(new List<Mech.Conductor>(), feederGroup.Key);
                                 foreach (var conductor in feederGroup)
                                 {
                                     feeder.Conductors.Add(conductor.ToConductor());

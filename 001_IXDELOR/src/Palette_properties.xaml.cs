@@ -205,6 +205,16 @@ namespace IXDELOR
             }
 
         }
+        private void btn_SendToIXDELOR10_Click(object sender, RoutedEventArgs e)
+        {
+            BlockObject bo = Panel_prop_BlockObj.DataContext as BlockObject;
+            if (bo == null || bo.Parts.Count == 0)
+            {
+                MessageBox.Show(Properties.Res_Strings.nothingToSend);
+                return;
+            }
+            MessageBox.Show(DAL.Post(bo.ToXElement().ToString()));
+        }
         public void ShowConductorObject(Autodesk.AutoCAD.DatabaseServices.ObjectId id)
         {
             ColumnDefinition_0.Width = new GridLength(0);

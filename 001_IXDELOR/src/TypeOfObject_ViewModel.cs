@@ -32,8 +32,8 @@ namespace IXDELOR
         }
 
         /// <summary>
-        /// FilterTable runs nothing, so changing the filter has no effect until the table is
-        /// rebuilt.
+        /// FilterTable rebuilds the table of the group editor passed as the parameter, so a type
+        /// switched off loses its columns.
         /// </summary>
         RelayCommand filterTable;
         public RelayCommand FilterTable
@@ -43,6 +43,8 @@ namespace IXDELOR
                 return filterTable ??
                   (filterTable = new RelayCommand(obj =>
                   {
+                      var editor = (GroupEditor_ViewModel)obj;
+                      editor.DataTbl = editor.CreateTableOfdwgobjects();
                   }));
             }
         }

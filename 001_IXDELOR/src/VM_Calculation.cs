@@ -628,7 +628,7 @@ namespace IXDELOR
             //провода магистрали (не доступны для добавления/редактирования при запуске)
             VM_conductors = new ObservableCollection<VM_Conductor>
                                 {
-                                    new VM_Conductor("СИП-4 4х70", Mech.Conductor.voltage.hl, 1)
+                                    new VM_Conductor("СИП-4 4х70", Mech.Conductor.voltage.LV, 1)
                                 };
 
             //провода ответвлений
@@ -664,6 +664,9 @@ namespace IXDELOR
         {
             //copy this and all children
             VM_Calculation theClone = this.MemberwiseClone() as VM_Calculation; //явное приведение к VM_Calculation
+            // Cached commands capture the original's this; the clone builds its own on first use.
+            theClone.runCalculation = theClone.removeCommand = theClone.editCommand = theClone.addConductor = theClone.removeBranchCommand
+                = theClone.editBranchCommand = theClone.addBranch = theClone.removeFittingCommand = theClone.addFitting = null;
 
             // Assigning through the property raises PropertyChanged on the clone.
             theClone.Climat = (Mech.LineEnvironment)(Climat.Clone());
@@ -746,7 +749,7 @@ namespace IXDELOR
             }
 
             //если есть ответвления, но нет проводов магистрали ВЛ
-            if (!VM_conductors.Any(n => n.Voltage == Mech.Conductor.voltage.hl) && VM_branches.Any())
+            if (!VM_conductors.Any(n => n.Voltage == Mech.Conductor.voltage.LV) && VM_branches.Any())
             {
                 MessageBox.Show("Для ответвлений к вводам необходимо задать провод магистрали ВЛ", "Некорректные исходные данные", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -851,7 +854,7 @@ namespace IXDELOR
                     }
                     else
                     {
-                        Mech.Engine.CalculateSagsTable(variant, climat, GetSpansFromRange(opts_StartSpan, opts_Step, opts_EndSpan), false, op);
+                        Mech.Engine.CalculateSagsTable(variant, climat, GetSpansFromRange(opts_StartSpan, opts_Step, opts_EndSpan), false, op, false);
                     }
                 }
 

@@ -108,8 +108,8 @@ namespace IXDELOR
             {
                 voltage = value;
                 OnPropertyChanged("Voltage");
-                // Only WithoutVoltage is drawn dark blue; every other voltage value is drawn red.
-                if (voltage == Mech.Conductor.voltage.WithoutVoltage)
+                // Only LV is drawn dark blue; every other voltage value is drawn red.
+                if (voltage == Mech.Conductor.voltage.LV)
                 {
                     ColorCircle = System.Windows.Media.Colors.DarkBlue;
                 }
@@ -194,7 +194,7 @@ namespace IXDELOR
             tn = 800;
             Y = 9 - 3;
             X = 0;
-            Voltage = Mech.Conductor.voltage.WithoutVoltage;
+            Voltage = Mech.Conductor.voltage.LV;
             feederNumber = 0;
             span = 25;
         }
@@ -237,11 +237,11 @@ namespace IXDELOR
             // of this object is not used here.
             if (id_type == "OHLwire10" || id_type == "ucabel10")
             {
-                _voltage = Mech.Conductor.voltage.With10Voltage;
+                _voltage = Mech.Conductor.voltage.MV;
             }
             else
             {
-                _voltage = Mech.Conductor.voltage.WithoutVoltage;
+                _voltage = Mech.Conductor.voltage.LV;
             }
             double tVin;
             // Where no vibration limit is stored, the annual maximum tension is used in its place.
