@@ -174,7 +174,8 @@ namespace IXDELOR
                 using (Transaction trans = doc.Database.TransactionManager.StartTransaction())
                 {
                     BlockTable blockTable = (BlockTable)trans.GetObject(doc.Database.BlockTableId, OpenMode.ForRead);
-                    // Блока нет в чертеже: создаётся пустое определение, изображение можно дорисовать позже
+                    // Блока нет в чертеже: создаётся пустое определение только с атрибутом номера (SL_NUM),
+                    // изображение можно дорисовать позже
                     if (!blockTable.Has(blockName))
                     {
                         BlockTableRecord newBlock = new BlockTableRecord();
@@ -182,6 +183,10 @@ namespace IXDELOR
                         blockTable.UpgradeOpen();
                         blockTable.Add(newBlock);
                         trans.AddNewlyCreatedDBObject(newBlock, true);
+                        AttributeDefinition numberDef = new AttributeDefinition();
+                        numberDef.Tag = "SL_NUM";
+                        newBlock.AppendEntity(numberDef);
+                        trans.AddNewlyCreatedDBObject(numberDef, true);
                     }
                     BlockTableRecord blockDef = (BlockTableRecord)trans.GetObject(blockTable[blockName], OpenMode.ForRead);
                     BlockTableRecord space = (BlockTableRecord)trans.GetObject(doc.Database.CurrentSpaceId, OpenMode.ForWrite);

@@ -87,10 +87,45 @@ namespace IXDELOR
                     myDataSet.ReadXml(ms);                    
                 }
             }
+            else
+            {
+                TA_standard_projects = FillFromServer("standard_projects");
+                TA_dwgobjects = FillFromServer("dwgobjects");
+                TA_dwgobjects_elements = FillFromServer("dwgobjects_elements");
+                TA_dwgobjects_links = FillFromServer("dwgobjects_links");
+                TA_elements = FillFromServer("elements");
+                TA_specification_headings = FillFromServer("specification_headings");
+                TA_types_of_dwgobjects = FillFromServer("types_of_dwgobjects");
+                TA_groups_of_elements = FillFromServer("groups_of_elements");
+                TA_blocks = FillFromServer("blocks");
+                TA_conductors = FillFromServer("conductors");
+                TA_units = FillFromServer("units");
+                TA_suppliers = FillFromServer("suppliers");
+                TA_types_of_trenches = FillFromServer("types_of_trenches");
+                TA_trenches = FillFromServer("trenches");
+                TA_trenches_elements = FillFromServer("trenches_elements");
+                TA_locations = FillFromServer("locations");
+                TA_intermediate_poles = FillFromServer("intemediate_poles");
+
+                CB_dwgobjects = new MySqlCommandBuilder(TA_dwgobjects);
+                CB_dwgobjects_elements = new MySqlCommandBuilder(TA_dwgobjects_elements);
+                CB_standard_projects = new MySqlCommandBuilder(TA_standard_projects);
+                CB_elements = new MySqlCommandBuilder(TA_elements);
+
+                //the local copy gets the server's catalogue for the next offline start
+                CreateZIP();
+            }
 
             userDB = new Userdatabase();
             userDB.ReadBlocks();
         }          
+
+        static MySqlDataAdapter FillFromServer(string table)
+        {
+            var adapter = new MySqlDataAdapter("SELECT * FROM " + table, Properties.Settings.Default.ixdelorConnectionString);
+            adapter.Fill(myDataSet, table);
+            return adapter;
+        }
        
         public static bool UpdateIsRequired()
         {
