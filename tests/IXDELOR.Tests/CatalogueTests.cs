@@ -15,7 +15,8 @@ namespace IXDELOR.Tests
     {
         static readonly string zip = Path.Combine(DAL.resourcesFolder, "database.zip");
 
-        static ixdelorDataSet Read()
+        /// <summary>The shipped catalogue, read as DAL.LoadData reads it.</summary>
+        internal static ixdelorDataSet Read()
         {
             var ds = new ixdelorDataSet();
             using (MemoryStream ms = DAL.ExtractZipFile(zip))

@@ -4,7 +4,6 @@ using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using IXDELOR.Properties;
 using Xunit;
@@ -18,9 +17,6 @@ namespace IXDELOR.Tests
     [Collection("DAL.myDataSet")]
     public class FormsTests
     {
-        static string Resources([CallerFilePath] string here = "") =>
-            Path.Combine(Path.GetDirectoryName(here), "..", "..", "001_IXDELOR", "Resources");
-
         static IEnumerable<TreeNode> All(TreeNodeCollection nodes) => nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
 
         static T Find<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true).Single();
@@ -30,13 +26,7 @@ namespace IXDELOR.Tests
         /// </summary>
         static DialogResult Show(Form dialog, Action<Form> answer)
         {
-            var data = new ixdelorDataSet();
-            using (MemoryStream ms = DAL.ExtractZipFile(Path.Combine(Resources(), "database.zip")))
-            {
-                ms.Position = 0;
-                data.ReadXml(ms);
-            }
-            DAL.myDataSet = data;
+            DAL.myDataSet = CatalogueTests.Read();
             var answered = new HashSet<Form>();
             using (var timer = new Timer { Interval = 300 })
             {

@@ -30,17 +30,6 @@ namespace IXDELOR.Tests
             DAL.myDataSet = oldData;
         }
 
-        static DataSet ReadZip()
-        {
-            var ds = new ixdelorDataSet();
-            using (MemoryStream ms = DAL.ExtractZipFile(zip))
-            {
-                ms.Position = 0;
-                ds.ReadXml(ms);
-            }
-            return ds;
-        }
-
         static DataSet LoadFromServer()
         {
             // On Mono LoadData stops at the user database, which names the WPF-bound BlockObject; the catalogue comes first.
@@ -52,7 +41,7 @@ namespace IXDELOR.Tests
         [Fact]
         public void LoadDataFillsEveryTableFromTheServerAndRefreshesTheLocalCopy()
         {
-            DataSet catalogue = ReadZip();
+            DataSet catalogue = CatalogueTests.Read();
             DataSet loaded = LoadFromServer();
 
             foreach (DataTable table in catalogue.Tables)
@@ -63,7 +52,7 @@ namespace IXDELOR.Tests
                     Assert.Equal(row.ItemArray, server.Rows.Find(table.PrimaryKey.Select(c => row[c]).ToArray())?.ItemArray);
             }
             Assert.NotEqual(shipped, File.ReadAllBytes(zip));
-            Assert.Equal(loaded.GetXml(), ReadZip().GetXml());
+            Assert.Equal(loaded.GetXml(), CatalogueTests.Read().GetXml());
         }
 
         [Fact]

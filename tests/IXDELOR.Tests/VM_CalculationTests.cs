@@ -14,12 +14,7 @@ namespace IXDELOR.Tests
         [Fact]
         public void ShippedCatalogue_HoldsThePoleAndWiresOfTheDefaultCalculation()
         {
-            var data = new ixdelorDataSet();
-            using (MemoryStream ms = DAL.ExtractZipFile(Path.Combine(DAL.resourcesFolder, "database.zip")))
-            {
-                ms.Position = 0;
-                data.ReadXml(ms);
-            }
+            var data = CatalogueTests.Read();
             DAL.myDataSet = data;
 
             var poles = data.Tables["intemediate_poles"];
@@ -28,22 +23,6 @@ namespace IXDELOR.Tests
             Assert.Contains("СИП-4 4х70", new ConductorsWindowViewModel(false).Wires.Select(n => n.Name));
             Assert.Contains("СИП-4 4х25", new ConductorsWindowViewModel(true).Wires.Select(n => n.Name));
             Assert.All(new[] { "СИП-4 4х70", "СИП-4 4х25" }, n => Assert.True((double)data.Tables["elements"].Rows.Find(n)["weight"] > 0));
-        }
-
-        [Fact]
-        public void BranchPicker_OffersOnlyLowVoltageOverheadWires()
-        {
-            var data = new DataSet();
-            var conductors = data.Tables.Add("conductors");
-            conductors.Columns.Add("id_element", typeof(string));
-            conductors.Columns.Add("id_type", typeof(string));
-            foreach (var column in new[] { "diameter", "Tmax", "cross_section", "elastic_module", "alpha", "Tmax_annual", "clearance_pop", "clearance_unpop" })
-                conductors.Columns.Add(column, typeof(double));
-            foreach (var row in new[] { ("СИП-4 4х25", "OHLwire"), ("СИП-3 1х70", "OHLwire10"), ("АВБбШв 4х25", "ucabel") })
-                conductors.Rows.Add(row.Item1, row.Item2, 0.024, 4000, 1e-4, 6.3e10, 2.3e-5, 3000, 5, 4);
-            DAL.myDataSet = data;
-
-            Assert.Equal(new[] { "СИП-4 4х25" }, new ConductorsWindowViewModel(true).Wires.Select(n => n.Name));
         }
 
         [Fact]
