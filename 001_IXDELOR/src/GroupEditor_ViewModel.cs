@@ -88,7 +88,7 @@ namespace IXDELOR
                           if (_row.RowState == DataRowState.Deleted) continue;
                           if (_row.RowState == DataRowState.Detached) continue;
 
-                          var item = new Part(_row.Field<string>("item_name"), 1, true, string.Empty);
+                          var item = new Part(_row.Field<string>("item_name"), 1, true);
                           usedParts.Add(item);
                       }
                       Form1_Elements form1 = new Form1_Elements(Form1_Elements.filterMode.groupEditor_Replace, usedParts);
@@ -99,7 +99,7 @@ namespace IXDELOR
                       if (form1.DialogResult == System.Windows.Forms.DialogResult.OK
                           && form1.replacingOK == false)
                       {
-                          var item = new Part(form1.selectedItemName, 1, true, string.Empty);
+                          var item = new Part(form1.selectedItemName, 1, true);
                           var currentRow = SelectedRow.Row;
 
                           currentRow.SetField<string>("heading", item.TargetHeaderName);
@@ -167,13 +167,13 @@ namespace IXDELOR
                           if (_row.RowState == DataRowState.Deleted) continue;
                           if (_row.RowState == DataRowState.Detached) continue;
 
-                          var item = new Part(_row.Field<string>("item_name"), 1, true, string.Empty);
+                          var item = new Part(_row.Field<string>("item_name"), 1, true);
                           usedParts.Add(item);
                       }
                       Form1_Elements form1 = new Form1_Elements(Form1_Elements.filterMode.groupEditor_Add, usedParts);
                       if (Autodesk.AutoCAD.ApplicationServices.Application.ShowModalDialog(form1) == System.Windows.Forms.DialogResult.OK)
                       {
-                          var item = new Part(form1.selectedItemName, 1, true, string.Empty);
+                          var item = new Part(form1.selectedItemName, 1, true);
                           var newRow = DataTbl.NewRow();
                           newRow.SetField<string>("heading", item.TargetHeaderName);
                           newRow.SetField<string>("longName", item.LongName);

@@ -93,7 +93,7 @@ namespace IXDELOR
         #endregion
 
         #region Constructor
-        public Part(string id_element, double quantity, bool useInTheBOM, string comment)
+        public Part(string id_element, double quantity, bool useInTheBOM, string comment = "")
         {
             _id_element = id_element;
             _quantity = quantity;   

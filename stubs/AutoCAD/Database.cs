@@ -186,7 +186,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         IEnumerator IEnumerable.GetEnumerator() => ids.GetEnumerator();
     }
 
-    public sealed class BlockTable : DBObject, IEnumerable<ObjectId>
+    public sealed class BlockTable : DBObject
     {
         private readonly Symbols records = new Symbols(o => ((BlockTableRecord)o).Name);
         internal BlockTable() { }
@@ -194,8 +194,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId this[string name] => records.Get(name);
         public ObjectId Add(BlockTableRecord value) => records.Add(this, value);
         internal override void Unlink(ObjectId id) { records.Unlink(id); base.Unlink(id); }
-        public IEnumerator<ObjectId> GetEnumerator() => records.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => records.GetEnumerator();
     }
 
     /// <summary>A block definition (or model space): its entities in the order they were appended.</summary>
@@ -222,9 +220,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         private readonly Symbols records = new Symbols(o => ((LayerTableRecord)o).Name);
         internal LayerTable() { }
-        public bool Has(string name) => !records.Find(name).IsNull;
-        public ObjectId this[string name] => records.Get(name);
-        public ObjectId Add(LayerTableRecord value) => records.Add(this, value);
+        internal bool Has(string name) => !records.Find(name).IsNull;
+        internal ObjectId this[string name] => records.Get(name);
+        internal ObjectId Add(LayerTableRecord value) => records.Add(this, value);
         internal override void Unlink(ObjectId id) { records.Unlink(id); base.Unlink(id); }
         public IEnumerator<ObjectId> GetEnumerator() => records.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => records.GetEnumerator();
@@ -232,6 +230,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public sealed class LayerTableRecord : DBObject
     {
+        internal LayerTableRecord() { }
         public string Name { get; set; } = "";
         public bool IsLocked { get; set; }
     }

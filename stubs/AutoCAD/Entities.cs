@@ -171,7 +171,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public class Spline : Curve
     {
         private readonly List<Point3d> fitPoints;
-        public Spline(Point3dCollection fitPoints, int order, double fitTolerance) { this.fitPoints = fitPoints.ToList(); }
+        public Spline(Point3dCollection fitPoints, int order, double fitTolerance) { this.fitPoints = fitPoints.Items.ToList(); }
         internal override string DxfName => "SPLINE";
         public override string ToString() => "fit " + string.Join(" ", fitPoints);
     }
@@ -227,7 +227,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal override string DxfName => "INSERT";
         public Point3d Position { get; set; }
         public ObjectId BlockTableRecord { get; }
-        public string Name => (BlockTableRecord.Object as BlockTableRecord)?.Name;
+        internal string Name => (BlockTableRecord.Object as BlockTableRecord)?.Name;
         public AttributeCollection AttributeCollection { get; }
 
         /// <summary>Maps block-definition coordinates to the drawing: moves the definition's origin to Position.</summary>

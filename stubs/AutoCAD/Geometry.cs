@@ -154,11 +154,9 @@ namespace Autodesk.AutoCAD.Geometry
         public Vector3d Direction { get; }
     }
 
-    public class Point3dCollection : IEnumerable<Point3d>
+    public class Point3dCollection
     {
-        private readonly List<Point3d> items = new List<Point3d>();
-        public int Add(Point3d value) { items.Add(value); return items.Count - 1; }
-        public IEnumerator<Point3d> GetEnumerator() => items.GetEnumerator();
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => items.GetEnumerator();
+        internal readonly List<Point3d> Items = new List<Point3d>();
+        public int Add(Point3d value) { Items.Add(value); return Items.Count - 1; }
     }
 }

@@ -12,9 +12,8 @@ namespace Autodesk.AutoCAD.Runtime
     public sealed class CommandMethodAttribute : Attribute
     {
         public CommandMethodAttribute(string globalName) : this(globalName, CommandFlags.Modal) { }
-        public CommandMethodAttribute(string globalName, CommandFlags flags) { GlobalName = globalName; Flags = flags; }
+        public CommandMethodAttribute(string globalName, CommandFlags flags) { GlobalName = globalName; }
         public string GlobalName { get; }
-        public CommandFlags Flags { get; }
     }
 
     /// <summary>A database error, named by its status (e.g. eNullObjectId).</summary>

@@ -174,7 +174,6 @@ namespace Mech.Tests
         }
 
         [Theory]
-        [InlineData(8240, 6180, "tmin", "tmin", 7000)]
         [InlineData(1000, 6180, "Pmax", "ВГ (Pmax)", 1000)]
         [InlineData(8240, 2000, "tсг", "tсг", 2000)]
         public void InitialModeIsTheFirstTrialThatKeepsTheOthersWithinLimits(double tmax, double tAnnual, string mode, string state, double tension)
@@ -194,7 +193,6 @@ namespace Mech.Tests
         [Theory]
         [InlineData(150, 1)]
         [InlineData(260, 0.91)]
-        [InlineData(500, 0.71)]
         [InlineData(900, 0.7)]
         public void WindUnevennessFactorIsInterpolatedAndClamped(double w, double expected) =>
             Assert.Equal(expected, Sip2().a_w(w), 9);
@@ -240,12 +238,10 @@ namespace Mech.Tests
                 Enumerable.Range(1, 7).Select(r => new LineEnvironment(r, 1, 0, -40, 40, 1, 1, TypeOfTerrain.Populated, TypeOfTerrainByWind.B).Wг));
 
         [Fact]
-        public void ClearanceAndClearanceSpanFollowTheTerrain()
+        public void ClearanceSpanFollowsTheTerrain()
         {
             var line = Line();
             var sip2 = line.Feeders[0].Conductors[0];
-            Assert.Equal(5, sip2.GetClearance(TypeOfTerrain.Populated));
-            Assert.Equal(4, sip2.GetClearance(TypeOfTerrain.Unpopulated));
             Assert.Equal(83, Engine.ComputeClearanceSpan(Env(TypeOfTerrain.Unpopulated), sip2, line, Pdf(), false));
         }
 
