@@ -22,8 +22,7 @@ namespace IXDELOR
         public bool OnePole { get; private set; }
 
         /// <summary>
-        /// Objects without data are skipped. The meaning of the flag is not told by any caller, so it
-        /// changes nothing.
+        /// Objects without data are skipped.
         /// </summary>
         public BillOfMaterials(List<ObjectId> objectIds, bool flag)
         {

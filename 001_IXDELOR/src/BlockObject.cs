@@ -43,8 +43,6 @@ namespace IXDELOR
         /// <param name="id">идентификатор в общей базе данных</param>
         public BlockObject(string id)
         {
-            if (id == null)
-                throw new ArgumentNullException("id");
             var dataSetRow = DAL.myDataSet.Tables["dwgobjects"].Rows.Find(id);
 
             ObjId = ObjectId.Null;
@@ -104,7 +102,7 @@ namespace IXDELOR
         /// Создание объекта по вхождению блока на чертеже
         /// </summary>
         /// <param name="id">id объекта на чертеже</param>
-        public BlockObject(ObjectId id) : this(GetXMLfromCADEntity(id) ?? throw new System.Exception())
+        public BlockObject(ObjectId id) : this(GetXMLfromCADEntity(id))
         {
             ObjId = id;
             using (Transaction trans = Application.DocumentManager.MdiActiveDocument.Database.TransactionManager.StartTransaction())

@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using IXDELOR.Crossing;
@@ -57,6 +59,19 @@ namespace IXDELOR.Tests
         {
             var refused = Show(f => { f.tb_uPole1ToObjectDistance.Text = "150"; return (f.Button1.Enabled, f.tb_Clearance.Text); });
             Assert.Equal((false, "0,00"), refused);
+        }
+
+        [Fact]
+        public void Closing_RestoresTheUICultureTheDialogReplaced()
+        {
+            CultureInfo old = Thread.CurrentThread.CurrentUICulture;
+            Thread.CurrentThread.CurrentUICulture = CultureInfo.GetCultureInfo("en-US");
+            try
+            {
+                Assert.Equal("ru-RU", Show(f => Thread.CurrentThread.CurrentUICulture.Name));
+                Assert.Equal("en-US", Thread.CurrentThread.CurrentUICulture.Name);
+            }
+            finally { Thread.CurrentThread.CurrentUICulture = old; }
         }
 
         [Fact]

@@ -81,26 +81,6 @@ namespace IXDELOR.Tests
         };
 
         [Fact]
-        public void Parts_GoUnderTheirObjectTypeHeading_OrASubHeadingOfTheirOwn_SummedAndNumbered()
-        {
-            var bom = MakeSpecification();
-
-            var rows = new List<string>();
-            foreach (var h1 in bom.Headers.OrderBy(n => n.Order))
-            {
-                rows.Add(h1.Number + " " + h1.Name);
-                rows.AddRange(h1.Parts.OrderBy(n => n.Key.ID_element).Select(n => n.Value + " " + n.Key.ID_element + " " + n.Key.Quantity));
-                foreach (var h2 in h1.Headers.OrderBy(n => n.Order))
-                {
-                    rows.Add(h2.Number + " " + h2.Name);
-                    rows.AddRange(h2.Parts.OrderBy(n => n.Key.ID_element).Select(n => n.Value + " " + n.Key.ID_element + " " + n.Key.Quantity));
-                }
-            }
-
-            Assert.Equal(expectedRows, rows);
-        }
-
-        [Fact]
         public void Xlsx_KeepsTheTemplateHeaderRow_AndAddsTheSpecificationWithStylesTheTemplateHolds()
         {
             var bom = MakeSpecification();

@@ -978,6 +978,7 @@ public class Form6_Crossing : Form
         ShowInTaskbar = false;
         toolTip1.SetToolTip(this, resources.GetString("$this.ToolTip"));
         Load += new EventHandler(Form6_Crossing_Load);
+        FormClosed += new FormClosedEventHandler(Form6_Crossing_FormClosed);
         GroupBox4.ResumeLayout(false);
         GroupBox4.PerformLayout();
         GroupBox3.ResumeLayout(false);
