@@ -50,10 +50,7 @@ namespace IXDELOR.Tests
             Assert.Equal(File.ReadAllBytes(published), File.ReadAllBytes(zip));
             Assert.Equal(shipped, File.ReadAllBytes(backup));
 
-            // On Mono LoadData stops at the user database, which names the WPF-bound BlockObject; the catalogue comes first.
-            Exception ex = Record.Exception(() => DAL.LoadData(DAL.DatabaseServerType.XML));
-            Assert.True(ex == null || ex.GetBaseException() is TypeLoadException, ex?.ToString());
-            Assert.NotNull(DAL.myDataSet.Tables["units"].Rows.Find("кг"));
+            Assert.NotNull(ServerModeTests.LoadDataOnMono(DAL.DatabaseServerType.XML).Tables["units"].Rows.Find("кг"));
         }
 
         [Fact]

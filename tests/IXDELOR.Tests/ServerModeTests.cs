@@ -30,10 +30,10 @@ namespace IXDELOR.Tests
             DAL.myDataSet = oldData;
         }
 
-        static DataSet LoadFromServer()
+        internal static DataSet LoadDataOnMono(DAL.DatabaseServerType type = DAL.DatabaseServerType.MySQL)
         {
             // On Mono LoadData stops at the user database, which names the WPF-bound BlockObject; the catalogue comes first.
-            Exception ex = Record.Exception(() => DAL.LoadData(DAL.DatabaseServerType.MySQL));
+            Exception ex = Record.Exception(() => DAL.LoadData(type));
             Assert.True(ex == null || ex.GetBaseException() is TypeLoadException, ex?.ToString());
             return DAL.myDataSet;
         }
@@ -42,7 +42,7 @@ namespace IXDELOR.Tests
         public void LoadDataFillsEveryTableFromTheServerAndRefreshesTheLocalCopy()
         {
             DataSet catalogue = CatalogueTests.Read();
-            DataSet loaded = LoadFromServer();
+            DataSet loaded = LoadDataOnMono();
 
             foreach (DataTable table in catalogue.Tables)
             {
@@ -59,7 +59,7 @@ namespace IXDELOR.Tests
         public void RemoveDwgobjectDeletesTheObjectWithItsPartsOnTheServer()
         {
             const string id = "П20-1";
-            DataSet ds = LoadFromServer();
+            DataSet ds = LoadDataOnMono();
             object[] obj = ds.Tables["dwgobjects"].Rows.Find(id).ItemArray;
             object[][] parts = ds.Tables["dwgobjects_elements"].AsEnumerable()
                 .Where(n => n.Field<string>("id_dwgobject") == id).Select(n => n.ItemArray).ToArray();
@@ -68,7 +68,7 @@ namespace IXDELOR.Tests
             {
                 DAL.RemoveDwgobject(id);
 
-                foreach (DataSet data in new[] { ds, LoadFromServer() })
+                foreach (DataSet data in new[] { ds, LoadDataOnMono() })
                 {
                     Assert.Null(data.Tables["dwgobjects"].Rows.Find(id));
                     Assert.DoesNotContain(id, data.Tables["dwgobjects_elements"].AsEnumerable().Select(n => n.Field<string>("id_dwgobject")));
@@ -76,7 +76,7 @@ namespace IXDELOR.Tests
             }
             finally
             {
-                ds = LoadFromServer();
+                ds = LoadDataOnMono();
                 if (!ds.Tables["dwgobjects"].Rows.Contains(id))
                     ds.Tables["dwgobjects"].Rows.Add(obj);
                 foreach (object[] part in parts.Where(p => !ds.Tables["dwgobjects_elements"].Rows.Contains(new[] { p[0], p[1] })))
