@@ -341,6 +341,8 @@ namespace Mech
                 pdf.WriteLn("\nИтерационно увеличиваем пролет до тех пор пока момент от нагрузок не будет приближенно равен моменту стойки:");
             }
             double prevM_r1 = 0;
+            double prevM_w1 = 0;
+            double prevM_p1 = 0;
             double M_w1 = 0;
             double M_p1 = 0;
             double L_ves2 = 0;
@@ -352,10 +354,12 @@ namespace Mech
             // always a whole number of steps.
             while (pole.Mст > M_r1)
             {
-                // These three assignments run before L is increased, so after the loop they hold
-                // the previous (still admissible) step rather than the one that exceeded Mст.
+                // These assignments run before L is increased, so after the loop they hold the
+                // previous (still admissible) step rather than the one that exceeded Mст.
                 windSpan1 = L;
                 prevM_r1 = M_r1;
+                prevM_w1 = M_w1;
+                prevM_p1 = M_p1;
                 L_ves2 = L_ves;
                 L += step;
                 // Weight span is taken as 1.25 of the wind span; for L = 80 m the weight load is
@@ -405,10 +409,9 @@ namespace Mech
                         pdf.WriteLn("M_[п] = P_[п]∙L_[вес]∙F = " + Math.Round(m_g, pr) + "∙" + Math.Round(L_ves2, pr) + "∙" + Math.Round(Shoulder2, pr) + " = " + Math.Round(P_mresult, pr) + " Н∙м - Момент от весовой нагрузки " + conductor.Name + ", воспринимаемый опорой");
                     }
                 }
-                // prevM_r1 is printed instead of M_r1 so the reported total matches the reported
-                // span; the ΣM_w and ΣM_п terms on the same line come from the step that exceeded
-                // capacity.
-                pdf.WriteLn("\nM_[р1] = ΣM_[w] + ΣM_[п] + M_[01] + M_[g] + ΣM_[b] = " + Math.Round(M_w1, pr) + " + " + Math.Round(M_p1, pr) + " + " + Math.Round(M_01, pr) + " + " + Math.Round(M3, pr) + " + " + Math.Round(M_b, pr) + " = " + Math.Round(prevM_r1, pr) + " Н∙м - Суммарный момент, действующий на стойку");
+                // The terms and the total are those of the reported span, not of the step that
+                // exceeded capacity.
+                pdf.WriteLn("\nM_[р1] = ΣM_[w] + ΣM_[п] + M_[01] + M_[g] + ΣM_[b] = " + Math.Round(prevM_w1, pr) + " + " + Math.Round(prevM_p1, pr) + " + " + Math.Round(M_01, pr) + " + " + Math.Round(M3, pr) + " + " + Math.Round(M_b, pr) + " = " + Math.Round(prevM_r1, pr) + " Н∙м - Суммарный момент, действующий на стойку");
                 pdf.WriteLn("L_[в1] = " + Math.Round(windSpan1, pr) + " м - Ветровой пролёт в режиме ветрового давления W0, гололёд отсутствует");
                 pdf.WriteHeader("2) Ветровой пролёт в режиме ветрового давления Wг на проводники, покрытые гололедом:", pr);
             }
@@ -453,6 +456,8 @@ namespace Mech
                 pdf.WriteLn("\nИтерационно увеличиваем пролет до тех пор пока момент от нагрузок не будет приближенно равен моменту стойки:");
             }
             double prevM_r2 = 0;
+            double prevM_w2 = 0;
+            double prevM_p2 = 0;
             double M_w2 = 0;
             double M_p2 = 0;
             double L_ves3 = 0;
@@ -465,6 +470,8 @@ namespace Mech
             {
                 windSpan2 = L;
                 prevM_r2 = M_r2;
+                prevM_w2 = M_w2;
+                prevM_p2 = M_p2;
                 L_ves3 = L_ves;
                 L += step;
                 L_ves = 1.25 * L;
@@ -514,7 +521,7 @@ namespace Mech
                         pdf.WriteLn("M_[пг] = (P_[п]+P_[го])∙L_[вес]∙F = (" + Math.Round(m_g, pr) + "+" + Math.Round(P_гон, pr) + ")∙" + Math.Round(L_ves3, pr) + "∙" + Math.Round(Shoulder, pr) + " = " + Math.Round(P_mresult, pr) + " Н∙м - Момент от весовой нагрузки " + conductor.Name + ", воспринимаемый опорой");
                     }
                 }
-                pdf.WriteLn("\nM_[р2] = ΣM_[wг] + ΣM_[пг] + M_[02] + M_[g] + ΣM_[b] = " + Math.Round(M_w2, pr) + " + " + Math.Round(M_p2, pr) + " + " + Math.Round(M_02, pr) + " + " + Math.Round(M3, pr) + " + " + Math.Round(M_b2, pr) + " = " + Math.Round(prevM_r2, pr) + " Н∙м - Суммарный момент, действующий на стойку");
+                pdf.WriteLn("\nM_[р2] = ΣM_[wг] + ΣM_[пг] + M_[02] + M_[g] + ΣM_[b] = " + Math.Round(prevM_w2, pr) + " + " + Math.Round(prevM_p2, pr) + " + " + Math.Round(M_02, pr) + " + " + Math.Round(M3, pr) + " + " + Math.Round(M_b2, pr) + " = " + Math.Round(prevM_r2, pr) + " Н∙м - Суммарный момент, действующий на стойку");
                 pdf.WriteLn("L_[в2] = " + Math.Round(windSpan2, pr) + " м - Ветровой пролёт в режиме ветра Wг с гололедом");
                 pdf.WriteHeader("Итого ветровой пролёт:", pr);
 

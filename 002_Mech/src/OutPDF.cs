@@ -62,8 +62,8 @@ namespace Mech
         pageSetup.Orientation = MigraDocCore.DocumentObjectModel.Orientation.Portrait;
 
 
-        // The section exists before any writing. WriteLn reads LastSection.LastParagraph, and this
-        // section must exist for that call to resolve.
+        // The section exists before any writing. WriteLn and Write read LastSection.LastParagraph,
+        // and start the section's first paragraph when it has none.
         document.AddSection().PageSetup = pageSetup;
 
         }
@@ -110,9 +110,9 @@ namespace Mech
 
         public void WriteLn(string txt)
         {
-            Paragraph p = document.LastSection.LastParagraph;
+            Paragraph p = document.LastSection.Elements.Count > 0 ? document.LastSection.LastParagraph : null;
 
-            if (p.Style == "Normal")
+            if (p != null && p.Style == "Normal")
             {
                 p.AddLineBreak();
             }
@@ -128,7 +128,7 @@ namespace Mech
 
         public void Write(string txt)
         {
-            Paragraph p = document.LastSection.LastParagraph;
+            Paragraph p = (document.LastSection.Elements.Count > 0 ? document.LastSection.LastParagraph : null) ?? document.LastSection.AddParagraph();
             
 
             if (!(txt.Contains("^[") || txt.Contains("_[")))
@@ -164,6 +164,8 @@ namespace Mech
 
                 int i1 = txt.IndexOf(s);
                 int i2 = txt.IndexOf("]", i1);
+                // A marker that is never closed stays plain text.
+                if (i2 == -1) break;
                 string v = txt.Substring(i1 + 2, i2 - i1 - 2); /// выделили число в индексе
 
                 string first = txt.Substring(0, i1);
@@ -227,6 +229,8 @@ namespace Mech
 
                 int i1 = txt.IndexOf(s);
                 int i2 = txt.IndexOf("]", i1);
+                // A marker that is never closed stays plain text.
+                if (i2 == -1) break;
                 string v = txt.Substring(i1 + 2, i2 - i1 - 2); /// выделили число в индексе
 
                 string first = txt.Substring(0, i1);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using MigraDocCore.DocumentObjectModel;
 using MigraDocCore.DocumentObjectModel.IO;
 using MigraDocCore.DocumentObjectModel.Tables;
@@ -115,6 +116,11 @@ namespace Mech.Tests
             var op = Pdf();
             Assert.Equal(275, Engine.ComputeWindSpan(env, ForBranches(env), Line(), new Intermediate_pole(), op, true));
             Assert.Contains("min(331; 275) = 275 м", Ddl(op));
+            // Each mode's moment line adds up: its terms and its total are those of the reported span.
+            var sums = Regex.Matches(Ddl(op), @"\]\{b\} = (.+?) = (\S+) Н∙м - Суммарный момент, действующий");
+            Assert.Equal(2, sums.Count);
+            foreach (Match m in sums)
+                Assert.True(Math.Abs(m.Groups[1].Value.Split(" + ").Sum(double.Parse) - double.Parse(m.Groups[2].Value)) < 0.1, m.Value);
         }
 
         [Fact]
@@ -251,6 +257,17 @@ namespace Mech.Tests
             var op = Pdf();
             Assert.Equal(0, Engine.ComputeClearanceSpan(Env(), Sip2(), Line(), op, true));
             Assert.Contains("не содержится в рассматриваемом варианте", Ddl(op));
+        }
+
+        [Fact]
+        public void WriteLnAndWriteStartTheFirstParagraphOfAFreshDocument()
+        {
+            var line = new OutPDF();
+            line.WriteLn("L_[в1] = 5 м");
+            var text = new OutPDF();
+            text.Write("Исходные данные");
+            Assert.Contains("]{в1} = 5 м", Ddl(line));
+            Assert.Contains("Исходные данные", Ddl(text));
         }
 
         [Fact]
