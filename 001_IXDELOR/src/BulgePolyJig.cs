@@ -248,7 +248,8 @@ namespace IXDELOR
         // Atan　function
         public static double Atan(double y, double x)
         {
-            // For x ≠ 0 the result lies in (-π/2, π/2) when x > 0 and in (-3π/2, -π/2) when x < 0.
+            // For x ≠ 0 the result lies in (-π/2, π/2) when x > 0 and in (-3π/2, -π/2) when x < 0;
+            // x = 0 gives ±π/2.
             if (x > 0)//1 и 4 четверти
             {
                 return Math.Atan(y / x);
@@ -261,11 +262,11 @@ namespace IXDELOR
             {
                 if (y > 0)
                 {
-                    return Math.PI;
+                    return Math.PI / 2;
                 }
                 else if (y < 0)
                 {
-                    return -Math.PI;
+                    return -Math.PI / 2;
 
                 }
                 return 0;

@@ -217,8 +217,9 @@ namespace IXDELOR
                 myPaletteSet.Visible = !myPaletteSet.Visible;
             }
 
-            // This handler is attached on every call, so running the command again on the same
-            // document adds another subscription.
+            // The handler is removed before it is attached, so running the command again on the same
+            // document keeps a single subscription.
+            Application.DocumentManager.MdiActiveDocument.BeginDocumentClose -= new DocumentBeginCloseEventHandler(MdiActiveDocument_BeginDocumentClose);
             Application.DocumentManager.MdiActiveDocument.BeginDocumentClose += new DocumentBeginCloseEventHandler(MdiActiveDocument_BeginDocumentClose);
             ReturnUICulture();
         }
@@ -874,6 +875,7 @@ namespace IXDELOR
             catch (Exception ex)
             {
                 Application.ShowAlertDialog(ex.Message);
+                return;
             }
             finally
             {
@@ -881,9 +883,9 @@ namespace IXDELOR
                 ReturnUICulture();
             }
 
-            // This runs even after an error in the try block, but not after a cancel, which
-            // returns earlier. ReturnUICulture has already run in the finally block, so running it
-            // again restores the same saved culture.
+            // This runs only when the crossing point was picked: an error or a cancel returns
+            // earlier. ReturnUICulture has already run in the finally block, so running it again
+            // restores the same saved culture.
             Application.ShowModalDialog(new Form6_Crossing(uPole1, uPole2));
             ReturnUICulture();
         }
@@ -916,6 +918,9 @@ namespace IXDELOR
                 
                 e.Context.DrawContext.Geometry.Draw(vertLine);
                 e.Context.DrawContext.Geometry.Draw(horzLine);
+                _line.Dispose();
+                vertLine.Dispose();
+                horzLine.Dispose();
 
 
             }
@@ -947,9 +952,9 @@ namespace IXDELOR
         public static void EditUserDB()
         {
             SetUICulture();
-            // This exits without ReturnUICulture, so the preferred culture stays on the thread.
             if (!CheckPref())
             {
+                ReturnUICulture();
                 return;
             }
             LoadDataIfNeeded(false);
@@ -973,10 +978,10 @@ namespace IXDELOR
         {
             SetUICulture();
             LoadDataIfNeeded(false);
-            // Data is loaded before the preference check here, and a failed check exits without
-            // restoring the culture.
+            // Data is loaded before the preference check here.
             if (!CheckPref())
             {
+                ReturnUICulture();
                 return;
             }
             Application.ShowModalDialog(new SettingsForm());
@@ -1003,9 +1008,9 @@ namespace IXDELOR
         {
             SetUICulture();
             // This depends on the palette having been created by ESMT_SHOW_PALETTESET first.
-            // Returning here leaves the culture switched.
-            if (palette_InsBlock.uPole == null)
+            if (palette_InsBlock?.uPole == null)
             {
+                ReturnUICulture();
                 return;
             }
             try
@@ -1026,8 +1031,9 @@ namespace IXDELOR
         public static void RunBulgePolyJig()
         {
             SetUICulture();
-            if (palette_InsPline.pLine == null)
+            if (palette_InsPline?.pLine == null)
             {
+                ReturnUICulture();
                 return;
             }
 
@@ -1040,7 +1046,7 @@ namespace IXDELOR
         {
             // This check runs before SetUICulture, so the early return here changes nothing that
             // needs restoring.
-            if (palette_InsPline.trench == null)
+            if (palette_InsPline?.trench == null)
             {
                 return;
             }

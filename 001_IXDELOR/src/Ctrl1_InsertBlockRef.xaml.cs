@@ -574,14 +574,14 @@ namespace IXDELOR
         StackPanel newPopFilePanel(string link_url, string link_text)
         {
             // A missing caption becomes a generic label. The icon is chosen from the caption's
-            // extension, not from the URL's.
+            // extension, not from the URL's; a caption that is no valid path gets the plain link icon.
             if (link_text == null || link_text == string.Empty) link_text = "Ссылка";
             if (link_url == null) link_url = string.Empty;
 
             StackPanel sPanel = new StackPanel();
             sPanel.Orientation = Orientation.Horizontal;
             Image img = new Image() { Width = 16, Height = 16, VerticalAlignment = VerticalAlignment.Center, Margin = new Thickness(2) };
-            string extention = Path.GetExtension(link_text).ToLower();
+            string extention = link_text.IndexOfAny(Path.GetInvalidPathChars()) < 0 ? Path.GetExtension(link_text).ToLower() : string.Empty;
             switch (extention)
             {
                 case ".dwg":

@@ -119,7 +119,8 @@ namespace IXDELOR
         private void treeView1_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
         {
             this.treeView1.SelectedNode = e.Node;
-           
+            // With no drawing open there is nothing to draw in.
+            if (Application.DocumentManager.MdiActiveDocument == null) return;
             Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;  //Получаем редактор.
          
             //conductor

@@ -172,7 +172,11 @@ namespace IXDELOR
 
                 if (File.Exists(dbFileLocal_temp) && new FileInfo(dbFileLocal_temp).Length > 1024)
                 {
-                    File.Replace(dbFileLocal_temp, dbFileLocal, dbFileLocal_backup);
+                    // On a first download there is no local file to replace and back up yet.
+                    if (File.Exists(dbFileLocal))
+                        File.Replace(dbFileLocal_temp, dbFileLocal, dbFileLocal_backup);
+                    else
+                        File.Move(dbFileLocal_temp, dbFileLocal);
                     
                     return true;
                 }

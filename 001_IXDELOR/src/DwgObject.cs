@@ -143,6 +143,7 @@ namespace IXDELOR
                           this.Parts.Add(newItem);
                           this.SaveToDWG();
                       }
+                      formElements.Dispose();
                   }));
 
             }

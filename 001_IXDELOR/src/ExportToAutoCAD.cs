@@ -679,7 +679,7 @@ namespace IXDELOR
                     IXDELOR.Properties.Res_Strings.ed_ChooseInsertPoint);
 
                 // If the user cancels, the table is never added to the database; finally still
-                // unhooks the monitor.
+                // unhooks the monitor and releases the table.
                 if (ppr.Status != CADe.PromptStatus.OK) return;
 
                 // The document is locked because these commands may run from a modeless context.
@@ -710,6 +710,8 @@ namespace IXDELOR
             {
                 acEd1.PointMonitor -= MyInputMonitor;
                 tempCadTable = null;
+                // A table that was never added to the drawing is released here.
+                if (cadTable.ObjectId.IsNull) cadTable.Dispose();
             }
         }
 

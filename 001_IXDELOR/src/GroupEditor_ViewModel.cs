@@ -225,6 +225,19 @@ namespace IXDELOR
                 return save ??
                   (save = new RelayCommand(obj =>
                   {
+                      // Every edited cell is checked before any block is saved, so a bad cell
+                      // leaves all blocks as they were and the corrected edits are applied once.
+                      foreach (DataRow row in dataTbl.Rows)
+                      {
+                          if ((row.RowState == DataRowState.Added || row.RowState == DataRowState.Modified)
+                              && !string.IsNullOrWhiteSpace(row.Field<string>("item_name"))
+                              && dataTbl.Columns.Cast<System.Data.DataColumn>().Any(c => c.ColumnName.StartsWith("pref") && !MyTryParse(row.Field<string>(c), out _)))
+                          {
+                              System.Windows.MessageBox.Show(IXDELOR.Properties.Res_Strings.mess_InvalidDataInput, IXDELOR.Properties.Res_Strings.Warning, MessageBoxButton.OK, MessageBoxImage.Warning);
+                              return;
+                          }
+                      }
+
                       // Each object column is written back to its own block. The first four
                       // characters, "pref", are cut from the column name to recover the ObjId, and
                       // First() throws if no block matches.
@@ -278,9 +291,9 @@ namespace IXDELOR
                                           if (!MyTryParse(val_new, out double val_new_double))
                                           {
                                               System.Windows.MessageBox.Show(IXDELOR.Properties.Res_Strings.mess_InvalidDataInput, IXDELOR.Properties.Res_Strings.Warning, MessageBoxButton.OK, MessageBoxImage.Warning);
-                                              // Stops the whole save on the first bad cell. Blocks
-                                              // handled before this point have already been saved,
-                                              // and AcceptChanges is not reached.
+                                              // Stops the whole save on the first bad cell. The
+                                              // check above has already refused any such cell
+                                              // before a block was saved.
                                               return;
                                           }
 

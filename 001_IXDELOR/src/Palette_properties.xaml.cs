@@ -51,7 +51,11 @@ namespace IXDELOR
                 // get it through DocumentCreated.
                 SubscribeToImpliedSelectionChanged(doc);
             }
+            // Loaded fires again when the palette is shown or docked again: each handler is removed
+            // before it is attached, so it runs once per event.
+            Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.DocumentActivated -= DocumentManager_DocumentActivated;
             Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.DocumentActivated += DocumentManager_DocumentActivated;
+            Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.DocumentCreated -= DocumentManager_DocumentCreated;
             Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.DocumentCreated += DocumentManager_DocumentCreated;
         }
         #region events
@@ -75,6 +79,7 @@ namespace IXDELOR
         }
         public void SubscribeToImpliedSelectionChanged(Document doc)
         {
+            doc.ImpliedSelectionChanged -= acDoc_ImpliedSelectionChanged;
             doc.ImpliedSelectionChanged +=
               new EventHandler(acDoc_ImpliedSelectionChanged);
         }

@@ -185,7 +185,7 @@ namespace IXDELOR
                         new XAttribute("unit", _unit),
                         new XAttribute("count", _quantity.ToString(System.Globalization.CultureInfo.GetCultureInfo("en-US"))),
                         new XAttribute("weight", weight),
-                        new XAttribute("comment",  ""));
+                        new XAttribute("comment",  _comment));
             return row;      
         }
         public static string GetSupplier(string supplier)

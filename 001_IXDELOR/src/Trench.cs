@@ -556,6 +556,7 @@ namespace IXDELOR
 						webBrowser.DocumentCompleted += webBrowser1_DocumentCompleted;
 						webBrowser.Navigate(System.IO.Path.Combine(IXDELOR.DAL.resourcesFolder, "slopes.html"));
 						form.ShowDialog();
+						form.Dispose();
 					}));
 			}
 		}

@@ -13,17 +13,17 @@ namespace IXDELOR
         /// <summary>
         /// Ид типа объекта на плане (без учета текущего языка)
         /// </summary>
-        public string ID { get; private set; }
+        public string ID { get; set; }
 
         /// <summary>
         /// Локализованное наименование типа объекта на плане
         /// </summary>
-        public string LocalizedName { get; }
+        public string LocalizedName { get; set; }
         
         /// <summary>
         /// Логическое значение != 0, если тип объекта неизвествен
         /// </summary>
-        public bool IsUnknownObjectType { get; private set; }
+        public bool IsUnknownObjectType { get; set; }
   
         /// <summary>
         /// Наименование заголовка спецификации, в которую должен попадать данный тип объекта на плане

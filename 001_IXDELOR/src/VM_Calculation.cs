@@ -657,13 +657,17 @@ namespace IXDELOR
 
         /// <summary>
         /// MemberwiseClone copies every field, so reference fields not replaced below stay shared
-        /// with the original. Only Climat, the main conductors, the branches and the fittings get
-        /// independent copies.
+        /// with the original. Only Climat, the main conductors, the branches, the fittings and the
+        /// depth list get independent copies.
         /// </summary>
         public object Clone()
         {
             //copy this and all children
             VM_Calculation theClone = this.MemberwiseClone() as VM_Calculation; //явное приведение к VM_Calculation
+            // The clone starts with no listeners of the original's, and its depth list no longer
+            // follows the original's pole: it holds the depths of the pole it was cloned with.
+            theClone.PropertyChanged = null;
+            theClone.availableDepths = availableDepths?.ToList();
             // Cached commands capture the original's this; the clone builds its own on first use.
             theClone.runCalculation = theClone.removeCommand = theClone.editCommand = theClone.addConductor = theClone.removeBranchCommand
                 = theClone.editBranchCommand = theClone.addBranch = theClone.removeFittingCommand = theClone.addFitting = null;
@@ -914,12 +918,11 @@ namespace IXDELOR
         /// <returns></returns>
         private static List<double> GetSpansFromRange(double spanMin, double spanStep, double spanMax)
         {
-            // Convert.ToInt32 rounds to the nearest integer, so a step that does not divide the
-            // range evenly still yields a whole count. For example, 20..70 with step 2 gives 50 /
-            // 2 + 1 = 26 spans: 20, 22, ..., 70. A zero step makes the quotient infinite, and
-            // Convert.ToInt32 throws OverflowException. If spanMax is below spanMin, the count is
+            // The count is rounded down, so no span lies beyond spanMax: 20..70 with step 2 gives
+            // 50 / 2 + 1 = 26 spans (20, 22, ..., 70), and with step 3 it gives 17 (20, ..., 68).
+            // A step of zero or less gives spanMin alone. If spanMax is below spanMin, the count is
             // zero or negative and the list is empty.
-            int num = Convert.ToInt32((spanMax - spanMin) / spanStep) + 1;
+            int num = spanStep > 0 ? (int)Math.Floor((spanMax - spanMin) / spanStep + 1e-9) + 1 : 1;
 
             List<double> spans = new List<double>();
             for (int i = 0; i < num; i++)
@@ -945,6 +948,10 @@ namespace IXDELOR
 
         private static ObservableCollection<string> GetAvailablePoles()
         {
+            // The field initializer calls this before any constructor body, so the data set is
+            // loaded here when no earlier instance has loaded it.
+            if (DAL.myDataSet == null)
+                DAL.LoadData(DAL.DatabaseServerType.XML);
             ObservableCollection<string> Result = new ObservableCollection<string>();
             // Grouping by id yields each pole type once, in order of first appearance in the
             // table.

@@ -196,7 +196,7 @@ namespace IXDELOR
             X = 0;
             Voltage = Mech.Conductor.voltage.LV;
             feederNumber = 0;
-            span = 25;
+            span = _span;
         }
 
         #endregion

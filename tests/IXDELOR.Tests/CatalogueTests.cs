@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Xml.Serialization;
 using Xunit;
 
 namespace IXDELOR.Tests
@@ -148,7 +149,7 @@ namespace IXDELOR.Tests
         }
 
         [Fact]
-        public void TypeOfObjectFindsAKnownTypeAndTakesOther10ForAnUnknownOne()
+        public void TypeOfObjectFindsAKnownTypeTakesOther10ForAnUnknownOneAndIsRestoredFromXml()
         {
             With("ru-RU", Read(), () =>
             {
@@ -156,6 +157,12 @@ namespace IXDELOR.Tests
                 Assert.Equal(("OHLwire", "Провода ВЛИ 0,4 кВ", false), (known.ID, known.LocalizedName, known.IsUnknownObjectType));
                 var unknown = new TypeOfObject("no such type");
                 Assert.Equal(("other10", "Прочее", true), (unknown.ID, unknown.LocalizedName, unknown.IsUnknownObjectType));
+
+                var serializer = new XmlSerializer(typeof(TypeOfObject));
+                var xml = new StringWriter();
+                serializer.Serialize(xml, unknown);
+                var restored = (TypeOfObject)serializer.Deserialize(new StringReader(xml.ToString()));
+                Assert.Equal(("other10", "Прочее", true, unknown.TargetHeaderName), (restored.ID, restored.LocalizedName, restored.IsUnknownObjectType, restored.TargetHeaderName));
             });
         }
     }

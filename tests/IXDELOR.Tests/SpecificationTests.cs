@@ -124,6 +124,14 @@ namespace IXDELOR.Tests
             }
         }
 
+        [Fact]
+        public void APartsRow_CarriesItsComment()
+        {
+            MakeSpecification();
+            var part = new Part("ИЗ", 3, true, "на траверсе");
+            Assert.Equal("на траверсе", (string)part.ToXElement().Attribute("comment"));
+        }
+
         static XElement Entry(ZipFile zip, string name)
         {
             using (var stream = zip.GetInputStream(zip.GetEntry(name)))
