@@ -108,9 +108,15 @@ namespace Mech
             p.AddText(txt);
         }
 
+        /// <summary>
+        /// The last section's last paragraph, or null. MigraDoc's own getter throws on a section
+        /// that holds nothing yet.
+        /// </summary>
+        private Paragraph LastParagraph => document.LastSection.Elements.Count > 0 ? document.LastSection.LastParagraph : null;
+
         public void WriteLn(string txt)
         {
-            Paragraph p = document.LastSection.Elements.Count > 0 ? document.LastSection.LastParagraph : null;
+            Paragraph p = LastParagraph;
 
             if (p != null && p.Style == "Normal")
             {
@@ -128,7 +134,7 @@ namespace Mech
 
         public void Write(string txt)
         {
-            Paragraph p = (document.LastSection.Elements.Count > 0 ? document.LastSection.LastParagraph : null) ?? document.LastSection.AddParagraph();
+            Paragraph p = LastParagraph ?? document.LastSection.AddParagraph();
             
 
             if (!(txt.Contains("^[") || txt.Contains("_[")))
