@@ -189,11 +189,11 @@ namespace Mech
                 // Seven columns: the mode name plus six tension modes (ВГ, В, ice, tmin, tсг,
                 // tmax). The cell indices in the loop below and in CreatePDFTable assume this
                 // layout.
-                int good1 = 7;
-                int good2 = plas.Count() + 3;
+                int tensionColsQty = 7;
+                int sagColsQty = plas.Count() + 3;
                 // Total columns are span, tension block and sag block; a state list longer than
                 // these counts would address cells that do not exist.
-                int allsum = 1 + good1 + good2;
+                int allsum = 1 + tensionColsQty + sagColsQty;
                 int rowsCount = uniquespans.Count() + 2;
 
                 Table table = CreatePDFTable(climat, allsum, rowsCount, plas, pdf);
@@ -231,7 +231,7 @@ namespace Mech
                     var stolb5 = 0;
                     foreach (State state in res.States_mounting)
                     {
-                        row.Cells[stolb5 + good1 + 2].AddParagraph(Math.Round(state.f, 2).ToString("0.00"));
+                        row.Cells[stolb5 + tensionColsQty + 2].AddParagraph(Math.Round(state.f, 2).ToString("0.00"));
                         stolb5++;
                     }
 
@@ -316,9 +316,9 @@ namespace Mech
 
                 double T_reduced = Engine.Reduction(branch.Span, F, branchState.γ, branchState.σ);
                 double T = T_reduced * branch.S;
-                // Branch moment applies a fixed factor of 1.3 at the attachment height; the iced
-                // mode uses gamma_fw, which has the same value.
-                double branchM = T * branch.H * 1.3;
+                // Branch moment applies the factor gamma_fw (1.3) at the attachment height, as the
+                // iced mode does.
+                double branchM = T * branch.H * gamma_fw;
                 M_b += branchM;
                 if (writeToPDF)
                 {
@@ -482,8 +482,8 @@ namespace Mech
                     foreach (Conductor conductor in feeder.Conductors)
                     {
                         double P_w0н_гол = conductor.Pwгн(env, L);
-                        double P_w0_oп_гол = P_w0н_гол * gamma_fvert * env.γ_pw * gamma_fw;
-                        M_w2 += P_w0_oп_гол * L * conductor.H;
+                        double P_w0_оп_гол = P_w0н_гол * gamma_fvert * env.γ_pw * gamma_fw;
+                        M_w2 += P_w0_оп_гол * L * conductor.H;
                         double m_g = conductor.Mass * env.g * gamma_fvesConds;
                         // Design ice load per metre, added to the conductor weight in the moment
                         // calculation.
@@ -576,9 +576,9 @@ namespace Mech
                 return 0;
             }
             double L = 0;
-            double L2 = 1;
-            double gamma = γ_nw(variant);
-            double g = γ_nг(variant);
+            double step = 1;
+            double gamma_fvert = γ_nw(variant);
+            double gamma_fgol = γ_nг(variant);
             // Allowed sag is suspension height minus the required ground clearance for the terrain
             // type.
             double f_max = conductor.H - conductor.GetClearance(climat.typeOfTerrain);
@@ -592,10 +592,10 @@ namespace Mech
             {
                 maxSag = maxsag2;
                 L = prevstep;
-                prevstep += L2;
+                prevstep += step;
                 // Equal actual and reduced span: the clearance span is computed as a single span
                 // with no repeated-tensioning averaging.
-                maxsag2 = conductor.Calculate(prevstep, prevstep, climat, gamma, g, new List<double>(), pdf, false).MaxSag;
+                maxsag2 = conductor.Calculate(prevstep, prevstep, climat, gamma_fvert, gamma_fgol, new List<double>(), pdf, false).MaxSag;
             }
 
             if (writeToPDF)
@@ -604,11 +604,11 @@ namespace Mech
                 pdf.WriteHeader("Расчет габаритного пролета", 1);
                 pdf.WriteLn(conductor.Name);
                 pdf.WriteLn("f_[max] = h - Г = " + conductor.H + " - " + conductor.GetClearance(climat.typeOfTerrain) + " = " + f_max + " м - Допустимая стрела провеса");
-                pdf.WriteLn("γ_[nw] = " + gamma + " - Коэффициент надежности по ответственности (для расчета ветровой нагрузки)(ПУЭ 2.5.54)");
-                pdf.WriteLn("γ_[nг] = " + g + " - Коэффициент надежности по ответственности (для расчета гололедной нагрузки)(ПУЭ 2.5.55)");
+                pdf.WriteLn("γ_[nw] = " + gamma_fvert + " - Коэффициент надежности по ответственности (для расчета ветровой нагрузки)(ПУЭ 2.5.54)");
+                pdf.WriteLn("γ_[nг] = " + gamma_fgol + " - Коэффициент надежности по ответственности (для расчета гололедной нагрузки)(ПУЭ 2.5.55)");
                 pdf.WriteLn("Численным методом подбираем пролет до тех пор, пока расчетная стрела провеса не будет равна допустимой.");
                 pdf.WriteLn("L_[габ.] = L_[прив.] = " + Math.Round(L, 2) + " м - Ожидаемая величина пролета");
-                conductor.Calculate(L, L, climat, gamma, g, new List<double>(), pdf, true);
+                conductor.Calculate(L, L, climat, gamma_fvert, gamma_fgol, new List<double>(), pdf, true);
                 pdf.WriteHeader("Итого габаритный пролёт:", 3);
                 pdf.WriteLn("L_[габ.] = " + Math.Round(L, 2) + " м");
                 pdf.WriteLn("f = " + Math.Round(maxSag, 2) + " м - Максимальная стрела провеса в габаритном пролете");
@@ -744,7 +744,7 @@ namespace Mech
             table.Rows[0].Cells[0].MergeDown = 1;
             table.Rows[0].Cells[0].AddParagraph("Пролет, м");
             // The tension group covers cells 1–7, the mode column and six modes, and the sag group
-            // starts at cell 8; this matches good1 = 7 in CalculateSagsTable.
+            // starts at cell 8; this matches tensionColsQty = 7 in CalculateSagsTable.
             table.Rows[0].Cells[1].MergeRight = 6;
             table.Rows[0].Cells[1].AddParagraph("Тяжение проводника, Н").Format.Alignment = ParagraphAlignment.Center;
             table.Rows[0].Cells[8].MergeRight = allsum - 9;

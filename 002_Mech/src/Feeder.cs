@@ -19,9 +19,9 @@ namespace Mech
                 return Conductors.First().Voltage;
             }
         }
-        public Feeder(List<Conductor> сonductors, string number)
+        public Feeder(List<Conductor> conductors, string number)
         {
-            Conductors = сonductors;
+            Conductors = conductors;
             Number = number;
         }
     }

@@ -121,7 +121,7 @@ namespace Mech
                 if (val <= 200)
                     return 200;
                 else
-                    return Convert.ToDouble(40 * Math.Ceiling(val / 40));
+                    return 40 * Math.Ceiling(val / 40);
             }
         }
 
