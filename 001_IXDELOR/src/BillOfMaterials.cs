@@ -34,26 +34,26 @@ namespace IXDELOR
 
         void AddObject(ObjectId id)
         {
-            DwgObject obj;
+            DwgObject dwgObject;
             switch (DwgObject.GetObjectTypeFromCADEntity(id))
             {
                 case DwgObject.GeneralObjectType.BlockObject:
-                    obj = new BlockObject(id);
+                    dwgObject = new BlockObject(id);
                     break;
                 case DwgObject.GeneralObjectType.Conductor:
-                    obj = new Conductor(id);
+                    dwgObject = new Conductor(id);
                     break;
                 case DwgObject.GeneralObjectType.Trench:
-                    obj = new Trench(id);
+                    dwgObject = new Trench(id);
                     break;
                 default:
                     return;
             }
 
             objectsRead++;
-            OnePole = objectsRead == 1 && obj is BlockObject &&
-                      DAL.myDataSet.Tables["types_of_dwgobjects"].Rows.Find(obj.ObjectType.ID).Field<bool>("is_pole");
-            AddParts(obj.ObjectType, obj.GetBillOfMaterials());
+            OnePole = objectsRead == 1 && dwgObject is BlockObject &&
+                      DAL.myDataSet.Tables["types_of_dwgobjects"].Rows.Find(dwgObject.ObjectType.ID).Field<bool>("is_pole");
+            AddParts(dwgObject.ObjectType, dwgObject.GetBillOfMaterials());
         }
 
         /// <summary>
@@ -62,13 +62,13 @@ namespace IXDELOR
         /// </summary>
         internal void AddParts(TypeOfObject objectType, IEnumerable<Part> parts)
         {
-            Header h1 = GetHeader(Headers, objectType.TargetHeaderName, objectType.TargetHeaderOrder);
+            Header typeHeader = GetHeader(Headers, objectType.TargetHeaderName, objectType.TargetHeaderOrder);
             foreach (Part part in parts)
             {
-                Header h = part.TargetHeaderName == h1.Name ? h1 : GetHeader(h1.Headers, part.TargetHeaderName, part.TargetHeaderOrder);
-                Part samePart = h.Parts.Keys.FirstOrDefault(n => n.ID_element == part.ID_element);
+                Header header = part.TargetHeaderName == typeHeader.Name ? typeHeader : GetHeader(typeHeader.Headers, part.TargetHeaderName, part.TargetHeaderOrder);
+                Part samePart = header.Parts.Keys.FirstOrDefault(n => n.ID_element == part.ID_element);
                 if (samePart == null)
-                    h.Parts.Add(part, string.Empty);
+                    header.Parts.Add(part, string.Empty);
                 else
                     samePart.Quantity += part.Quantity;
             }
@@ -92,15 +92,15 @@ namespace IXDELOR
         /// </summary>
         static void Renumber(List<Header> headers, string prefix, int count)
         {
-            foreach (Header h in headers.OrderBy(n => n.Order))
+            foreach (Header header in headers.OrderBy(n => n.Order))
             {
-                h.Number = prefix + ++count;
+                header.Number = prefix + ++count;
                 int i = 0;
-                foreach (Part part in h.Parts.Keys.OrderBy(n => n.ID_element).ToList())
+                foreach (Part part in header.Parts.Keys.OrderBy(n => n.ID_element).ToList())
                 {
-                    h.Parts[part] = h.Number + "." + ++i;
+                    header.Parts[part] = header.Number + "." + ++i;
                 }
-                Renumber(h.Headers, h.Number + ".", i);
+                Renumber(header.Headers, header.Number + ".", i);
             }
         }
 

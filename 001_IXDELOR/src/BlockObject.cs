@@ -155,7 +155,7 @@ namespace IXDELOR
         /// <summary>
         /// Вставка блока в точку (МСК; без точки - указанную пользователем) и запись в него данных объекта
         /// </summary>
-        public void InsertBlockRefepence(Point3d? position = null)
+        public void InsertBlockReference(Point3d? position = null)
         {
             Document doc = Application.DocumentManager.MdiActiveDocument;
             if (position == null)
@@ -263,9 +263,9 @@ namespace IXDELOR
             catch (Exception ex)
             {
                 Autodesk.AutoCAD.ApplicationServices.Application.ShowAlertDialog(ex.Message);
-                string n = System.Environment.NewLine;
-                var documentState = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;
-                documentState.WriteMessage(n + ex.Message + n + ex.StackTrace);
+                string newLine = System.Environment.NewLine;
+                var editor = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;
+                editor.WriteMessage(newLine + ex.Message + newLine + ex.StackTrace);
             }
         }
 

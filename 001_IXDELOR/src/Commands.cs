@@ -802,8 +802,8 @@ namespace IXDELOR
             {
                 if (DwgObject.GetObjectTypeFromCADEntity(tmpObjId) == DwgObject.GeneralObjectType.Trench)
                 {
-                    Trench newCond = new Trench(tmpObjId);
-                    typedList.Add(newCond);
+                    Trench newTrench = new Trench(tmpObjId);
+                    typedList.Add(newTrench);
                 }
             }
             return typedList;
@@ -1015,7 +1015,7 @@ namespace IXDELOR
             }
             try
             {
-                palette_InsBlock.uPole.InsertBlockRefepence();
+                palette_InsBlock.uPole.InsertBlockReference();
             }
             catch (Exception ex)
             {
@@ -1056,7 +1056,7 @@ namespace IXDELOR
             ReturnUICulture();
         }
 
-        private static void DrawPolyJig(object obj)
+        private static void DrawPolyJig(object lineObject)
         {
             Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
             
@@ -1068,8 +1068,8 @@ namespace IXDELOR
             // selects it, and activates the properties palette.
             while (true)
             {
-                PromptResult pr = ed.Drag(polyJig);
-                switch (pr.Status)
+                PromptResult dragResult = ed.Drag(polyJig);
+                switch (dragResult.Status)
                 {
                     case PromptStatus.Keyword:
                         {
@@ -1089,16 +1089,16 @@ namespace IXDELOR
 
                                 if (result1.Status == PromptStatus.OK)
                                 {
-                                    if (obj is Conductor)
+                                    if (lineObject is Conductor)
                                     {
-                                        Conductor cond = (Conductor)obj;
+                                        Conductor cond = (Conductor)lineObject;
                                         cond.ObjId = result1.ObjectId;
                                         cond.SaveToDWG();
                                     }
 
-                                    if (obj is Trench)
+                                    if (lineObject is Trench)
                                     {
-                                        Trench trench = (Trench)obj;
+                                        Trench trench = (Trench)lineObject;
                                         trench.ObjId = result1.ObjectId;
                                         trench.SaveToDWG();
                                     }
@@ -1110,10 +1110,10 @@ namespace IXDELOR
                                 }
                                 return;
                             }
-                            else if (pr.StringResult == string.Empty)
+                            else if (dragResult.StringResult == string.Empty)
                             {
                                 polyJig.RemoveLastVertex();
-                                polyJig.Append(obj);
+                                polyJig.Append(lineObject);
                                 return;
                             }
                             break;
@@ -1121,7 +1121,7 @@ namespace IXDELOR
                     case PromptStatus.None:
                         {
                             polyJig.RemoveLastVertex();
-                            polyJig.Append(obj);
+                            polyJig.Append(lineObject);
                             return;
                         }
                     case PromptStatus.OK:
@@ -1508,8 +1508,8 @@ namespace IXDELOR
                             sourceTrench.ObjId = targetEntity;
                             if (targetType == type)
                             {
-                                Trench targetCond = new Trench(targetEntity);
-                                sourceTrench.Number = targetCond.Number;
+                                Trench targetTrench = new Trench(targetEntity);
+                                sourceTrench.Number = targetTrench.Number;
                             }
                             sourceTrench.SaveToDWG();
                             break;

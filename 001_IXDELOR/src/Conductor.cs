@@ -90,11 +90,11 @@ namespace IXDELOR
             {
                 // A manually set length replaces the drawing length only while UseRedefLength is
                 // true. Otherwise the measured polyline length is used.
-                double tLength = UseRedefLength ? Length_redef : Length_dwg;
+                double baseLength = UseRedefLength ? Length_redef : Length_dwg;
                 // Total length is base length × multiplier × (1 + percent/100) + both fixed
                 // extras. For example, 100 m × 3 × 1.02 + 5 + 2 = 313 m. A multiplier of 0 removes
                 // the drawn part entirely, leaving only the fixed extras.
-                var result = tLength * Multiplier * (1 + AdditionalPercent / 100) + AdditionalLength1 + AdditionalLength2;
+                var result = baseLength * Multiplier * (1 + AdditionalPercent / 100) + AdditionalLength1 + AdditionalLength2;
                 // A rounding mode of 0 or more is the number of decimal places. A mode of -1
                 // rounds up to a whole metre, and -2 follows the drawing's LUPREC precision. Any
                 // other negative value returns the result unrounded.
@@ -130,14 +130,14 @@ namespace IXDELOR
                 //Возвращает калькуляцию расчета длины проводника
                 string t_length = UseRedefLength? Length_redef.ToString(culture) : Length_dwg.ToString(culture);
                 // The percentage is shown as its factor, so 2% appears as 1.02.
-                string t_perАddition = (1 + AdditionalPercent / 100).ToString(culture);
+                string t_perAddition = (1 + AdditionalPercent / 100).ToString(culture);
                 // The shown factors are the same ones Length uses, but the result is the rounded
                 // Length. Multiplying the displayed figures out by hand can therefore differ from
                 // the final value in the last digits.
                 return String.Format("L = {0} x {1} x {2} + {3} + {4} = {5} {6};",
                                       t_length,
                                       Multiplier.ToString(culture),
-                                      t_perАddition,
+                                      t_perAddition,
                                       AdditionalLength1.ToString(culture),
                                       AdditionalLength2.ToString(culture),
                                       Length.ToString(culture),
@@ -266,8 +266,8 @@ namespace IXDELOR
             // the replacement type.
             if(tempType.IsUnknownObjectType)
             {
-                var documentState = Application.DocumentManager.MdiActiveDocument.Editor;
-                documentState.WriteMessage(Environment.NewLine + String.Format("Объекту '{0}' присвоен неизвестный тип. Заменено на '{1} - {2}'", Name, tempType.ID, tempType.LocalizedName));    
+                var editor = Application.DocumentManager.MdiActiveDocument.Editor;
+                editor.WriteMessage(Environment.NewLine + String.Format("Объекту '{0}' присвоен неизвестный тип. Заменено на '{1} - {2}'", Name, tempType.ID, tempType.LocalizedName));    
             }
 
             //Класс напряжения, ряд проводов, номер АСУ (OHLwire, OHLwire10)
@@ -493,9 +493,9 @@ namespace IXDELOR
             catch (Exception ex)
             {
                 Autodesk.AutoCAD.ApplicationServices.Application.ShowAlertDialog(ex.Message);
-                string n = System.Environment.NewLine;
-                var documentState = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;
-                documentState.WriteMessage(n + "SmartLine Exception:" + n + ex.Message + n + "SmartLine Exception StackTrace:" + n + ex.StackTrace);
+                string newLine = System.Environment.NewLine;
+                var editor = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;
+                editor.WriteMessage(newLine + "SmartLine Exception:" + newLine + ex.Message + newLine + "SmartLine Exception StackTrace:" + newLine + ex.StackTrace);
             }
         }
         

@@ -73,8 +73,7 @@ namespace IXDELOR
             ObservableCollection<TypeOfObject> _avaliableCollection = new ObservableCollection<TypeOfObject>();
             foreach (DataRow row in IXDELOR.DAL.myDataSet.Tables["types_of_dwgobjects"].Rows)
             {
-                TypeOfObject type_of_obj = new TypeOfObject(row.Field<string>("id_type"));
-                _avaliableCollection.Add(type_of_obj);
+                _avaliableCollection.Add(new TypeOfObject(row.Field<string>("id_type")));
             }
 
             // Types are sorted by their localized name so the list reads in alphabetical order in
@@ -82,9 +81,9 @@ namespace IXDELOR
             var sorted_avaliableCollection = from n in _avaliableCollection orderby n.LocalizedName select n;
 
             ObservableCollection<TypeOfObject> _observAvailableCollection = new ObservableCollection<TypeOfObject>();
-            foreach (var obj in sorted_avaliableCollection)
+            foreach (var type in sorted_avaliableCollection)
             {
-                _observAvailableCollection.Add(obj);
+                _observAvailableCollection.Add(type);
             }
 
             return _observAvailableCollection;

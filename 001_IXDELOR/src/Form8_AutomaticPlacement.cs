@@ -56,7 +56,7 @@ namespace IXDELOR
             {
                 BlockObject pole = assembly.Clone();
                 pole.Number = (i + 1).ToString();
-                pole.InsertBlockRefepence(points[i]);
+                pole.InsertBlockReference(points[i]);
             }
         }
     }

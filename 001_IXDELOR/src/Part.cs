@@ -176,7 +176,7 @@ namespace IXDELOR
             {
                 weight = _weight.ToString(DAL.preferences.Culture);
             }
-            XElement row = new XElement("Row",
+            return new XElement("Row",
                         new XAttribute("number", string.Empty),
                         new XAttribute("name", _longName),
                         new XAttribute("mark", _id_element),
@@ -186,7 +186,6 @@ namespace IXDELOR
                         new XAttribute("count", _quantity.ToString(System.Globalization.CultureInfo.GetCultureInfo("en-US"))),
                         new XAttribute("weight", weight),
                         new XAttribute("comment",  _comment));
-            return row;      
         }
         public static string GetSupplier(string supplier)
         {

@@ -434,69 +434,69 @@ namespace IXDELOR
 			// by summing quantities.
 			if (DwgObjDescr.Element("Parts") != null && DwgObjDescr.Element("Materials") == null)
 			{
-				var BackwardPartCollectionCompatibility = from pr in DwgObjDescr.Element("Parts").Elements("Part")
+				var BackwardPartCollectionCompatibility = from xPart in DwgObjDescr.Element("Parts").Elements("Part")
 														  select new Part
 														  (
-															pr.Attribute("name").Value,
-															Convert.ToDouble(pr.Attribute("quantity").Value, CultureInfo.GetCultureInfo("en-US")),
-															Convert.ToBoolean(pr.Attribute("sendInSpecification").Value),
-															pr.Attribute("comment").Value
+															xPart.Attribute("name").Value,
+															Convert.ToDouble(xPart.Attribute("quantity").Value, CultureInfo.GetCultureInfo("en-US")),
+															Convert.ToBoolean(xPart.Attribute("sendInSpecification").Value),
+															xPart.Attribute("comment").Value
 														  );
-				foreach (var par in BackwardPartCollectionCompatibility)
+				foreach (var part in BackwardPartCollectionCompatibility)
 				{
-					if (TempParts.Select(n => n).Where(n => n.ID_element == par.ID_element).Any())
+					if (TempParts.Select(n => n).Where(n => n.ID_element == part.ID_element).Any())
 					{
-						TempParts.Where(n => n.ID_element == par.ID_element).First().Quantity += par.Quantity;
+						TempParts.Where(n => n.ID_element == part.ID_element).First().Quantity += part.Quantity;
 					}
 					else
 					{
-						TempParts.Add(par);
+						TempParts.Add(part);
 					}
 				}
 
 				// In this format Parts_1m is expected alongside Parts; if it is missing, Element
 				// returns null and the query throws.
-				var BackwardPartCollectionCompatibility_1m = from pr in DwgObjDescr.Element("Parts_1m").Elements("Part")
+				var BackwardPartCollectionCompatibility_1m = from xPart in DwgObjDescr.Element("Parts_1m").Elements("Part")
 															 select new Part
 														  (
-															pr.Attribute("name").Value,
-															Convert.ToDouble(pr.Attribute("quantity").Value, CultureInfo.GetCultureInfo("en-US")),
-															Convert.ToBoolean(pr.Attribute("sendInSpecification").Value),
-															pr.Attribute("comment").Value
+															xPart.Attribute("name").Value,
+															Convert.ToDouble(xPart.Attribute("quantity").Value, CultureInfo.GetCultureInfo("en-US")),
+															Convert.ToBoolean(xPart.Attribute("sendInSpecification").Value),
+															xPart.Attribute("comment").Value
 														  );
-				foreach (var par in BackwardPartCollectionCompatibility_1m)
+				foreach (var part in BackwardPartCollectionCompatibility_1m)
 				{
-					if (TempParts_1m.Select(n => n).Where(n => n.ID_element == par.ID_element).Any())
+					if (TempParts_1m.Select(n => n).Where(n => n.ID_element == part.ID_element).Any())
 					{
-						TempParts_1m.Where(n => n.ID_element == par.ID_element).First().Quantity += par.Quantity;
+						TempParts_1m.Where(n => n.ID_element == part.ID_element).First().Quantity += part.Quantity;
 					}
 					else
 					{
-						TempParts_1m.Add(par);
+						TempParts_1m.Add(part);
 					}
 				}
 
 			}
 			else if (DwgObjDescr.Element("Parts") == null && DwgObjDescr.Element("Materials") != null)
 			{
-				var CollectionFromMaterialsTree = from pr in DwgObjDescr.Element("Materials").Descendants("Materials")
+				var CollectionFromMaterialsTree = from xPart in DwgObjDescr.Element("Materials").Descendants("Materials")
 												  select new Part
 												  (
-													pr.Element("item_name").Value,
-													Convert.ToDouble(pr.Element("item_count").Value, CultureInfo.GetCultureInfo("en-US")),
-													Convert.ToBoolean(pr.Element("sendInSpecification").Value),
-													pr.Element("comment").Value
+													xPart.Element("item_name").Value,
+													Convert.ToDouble(xPart.Element("item_count").Value, CultureInfo.GetCultureInfo("en-US")),
+													Convert.ToBoolean(xPart.Element("sendInSpecification").Value),
+													xPart.Element("comment").Value
 												  );
 
-				foreach (var par in CollectionFromMaterialsTree)
+				foreach (var part in CollectionFromMaterialsTree)
 				{
-					if (TempParts_1m.Select(n => n).Where(n => n.ID_element == par.ID_element).Any())
+					if (TempParts_1m.Select(n => n).Where(n => n.ID_element == part.ID_element).Any())
 					{
-						TempParts_1m.Where(n => n.ID_element == par.ID_element).First().Quantity += par.Quantity;
+						TempParts_1m.Where(n => n.ID_element == part.ID_element).First().Quantity += part.Quantity;
 					}
 					else
 					{
-						TempParts_1m.Add(par);
+						TempParts_1m.Add(part);
 					}
 				}
 			}
@@ -593,26 +593,26 @@ namespace IXDELOR
 
 			// The parts are always written in the Parts/Parts_1m format, so a drawing read from
 			// the Materials format is saved in the newer layout.
-			var Parts = new XElement("Parts");
-			DwgObjDescr.Add(Parts);
+			var xParts = new XElement("Parts");
+			DwgObjDescr.Add(xParts);
 
-			foreach (var pr in this.Parts)
+			foreach (var part in this.Parts)
 			{
-				Parts.Add(new XElement("Part",
-					new XAttribute("name", pr.ID_element),
-					new XAttribute("quantity", pr.Quantity.ToString(new CultureInfo("en-US"))),
-					new XAttribute("sendInSpecification", pr.UseInTheBOM.ToString(new CultureInfo("en-US"))),
-					new XAttribute("comment", pr.Comment)));
+				xParts.Add(new XElement("Part",
+					new XAttribute("name", part.ID_element),
+					new XAttribute("quantity", part.Quantity.ToString(new CultureInfo("en-US"))),
+					new XAttribute("sendInSpecification", part.UseInTheBOM.ToString(new CultureInfo("en-US"))),
+					new XAttribute("comment", part.Comment)));
 			}
-			var Parts_1m = new XElement("Parts_1m");
-			DwgObjDescr.Add(Parts_1m);
-			foreach (var pr in this.Parts_1m)
+			var xParts_1m = new XElement("Parts_1m");
+			DwgObjDescr.Add(xParts_1m);
+			foreach (var part in this.Parts_1m)
 			{
-				Parts_1m.Add(new XElement("Part",
-					new XAttribute("name", pr.ID_element),
-					new XAttribute("quantity", pr.Quantity.ToString(new CultureInfo("en-US"))),
-					new XAttribute("sendInSpecification", pr.UseInTheBOM.ToString(new CultureInfo("en-US"))),
-					new XAttribute("comment", pr.Comment)));
+				xParts_1m.Add(new XElement("Part",
+					new XAttribute("name", part.ID_element),
+					new XAttribute("quantity", part.Quantity.ToString(new CultureInfo("en-US"))),
+					new XAttribute("sendInSpecification", part.UseInTheBOM.ToString(new CultureInfo("en-US"))),
+					new XAttribute("comment", part.Comment)));
 			}
 
 
@@ -634,12 +634,12 @@ namespace IXDELOR
 			catch (Exception ex)
 			{
 				Autodesk.AutoCAD.ApplicationServices.Application.ShowAlertDialog(ex.Message);
-				var e = Environment.NewLine;
+				var newLine = Environment.NewLine;
 				Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(
-					e + "SmartLine Exception:" +
-					e + ex.Message +
-					e + "SmartLine Exception StackTrace:" +
-					e + ex.StackTrace
+					newLine + "SmartLine Exception:" +
+					newLine + ex.Message +
+					newLine + "SmartLine Exception StackTrace:" +
+					newLine + ex.StackTrace
 				);
 			}
 		}

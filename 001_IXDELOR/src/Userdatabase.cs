@@ -55,12 +55,12 @@ namespace IXDELOR
             {
                 // The file is loaded here for version and elements, and again in ReadBlocks for
                 // blocks. Blocks are not read by this constructor.
-                XElement caskelon = XElement.Load(DAL.preferences.UserDBFile);
+                XElement root = XElement.Load(DAL.preferences.UserDBFile);
 
                 //Достаем версию БД
-                Version = caskelon.Element("version").Value;
+                Version = root.Element("version").Value;
 
-                var elements = caskelon.Element("userElements");
+                var elements = root.Element("userElements");
 
                 //Формируем таблицу UserElements из xml
                 UserElements = CreateEmptyDataTable();
@@ -135,18 +135,18 @@ namespace IXDELOR
         {
             try
             {
-                XElement caskelon = XElement.Load(DAL.preferences.UserDBFile);
+                XElement root = XElement.Load(DAL.preferences.UserDBFile);
 
                 // Only "2.0" and "1.1" are accepted. Any other value, including the "0.0" set on
                 // load failure, ends in an empty block list.
                 if (Version == "2.0")
-                    foreach (var element in caskelon.Element("blocks").Elements("Element"))
+                    foreach (var element in root.Element("blocks").Elements("Element"))
                         Blocks.Add(new BlockObject(element));
                 else if (Version == "1.1")
                 {
                     //Мы в версию 2.0 переходили (перешли?) по схеме - конвертируем прочитанное в формат v.2.0, 
                     //затем формируем блоки BlockObject.
-                    foreach (var element in caskelon.Element("blocks").Elements("BlockObject"))
+                    foreach (var element in root.Element("blocks").Elements("BlockObject"))
                     {
                         // Old blocks are converted to the 2.0 element form first, so BlockObject
                         // only needs to parse one format.
@@ -180,14 +180,13 @@ namespace IXDELOR
         /// <returns> XML-элемент, содержащий новую версию блока</returns>
         private XElement ConvertFromOldStyleToNew(XElement old)
         {
-            // The program attribute is taken from the extentionDataName resource string, despite
-            // the variable name.
-            string version = Properties.Res_Strings.extentionDataName;
+            // The program attribute is taken from the extentionDataName resource string.
+            string programName = Properties.Res_Strings.extentionDataName;
             XElement newElement = new XElement("Element", new XAttribute("type", old.Element("ObjectType").Value),
                                                           new XAttribute("name", old.Element("Name").Value),
                                                           new XAttribute("number", old.Element("Number").Value),
                                                           new XAttribute("blockName", old.Element("BlockName").Value),
-                                                          new XAttribute("program", version));
+                                                          new XAttribute("program", programName));
 
 
             XElement spec1 = new XElement("Specification", new XAttribute("name", "FirstTable"));
@@ -211,9 +210,9 @@ namespace IXDELOR
                     XElement item = spec1.Elements("Item").Where(n => n.Attribute("name").Value == part.Element("item_name").Value).First();
                     // Counts are summed with en-US culture, for example "2.5" + "1" gives "3.5". A
                     // merged item's comment is cleared because the two source comments may differ.
-                    double a1 = Convert.ToDouble(item.Attribute("count").Value, new CultureInfo("en-US"));
-                    double a2 = Convert.ToDouble(part.Element("item_count").Value, new CultureInfo("en-US"));
-                    item.Attribute("count").Value = (a1 + a2).ToString(new CultureInfo("en-US"));
+                    double existingCount = Convert.ToDouble(item.Attribute("count").Value, new CultureInfo("en-US"));
+                    double addedCount = Convert.ToDouble(part.Element("item_count").Value, new CultureInfo("en-US"));
+                    item.Attribute("count").Value = (existingCount + addedCount).ToString(new CultureInfo("en-US"));
                     item.Attribute("comment").Value = string.Empty;
                 }
                 else
