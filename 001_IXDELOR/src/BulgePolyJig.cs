@@ -24,21 +24,21 @@ namespace IXDELOR
             : base(new Polyline())
         {
             _ucs = ucs;
-            CoordinateSystem3d wcs = _ucs.CoordinateSystem3d;
-            Vector3d oldZAxis = wcs.Zaxis;
+            CoordinateSystem3d ucsCoordSystem = _ucs.CoordinateSystem3d;
+            Vector3d ucsZAxis = ucsCoordSystem.Zaxis;
             // The drawing plane passes through the world origin with the UCS Z axis as its normal.
             // Cursor points are flattened onto it in Update.
-            _plane = new Plane(Point3d.Origin, oldZAxis);
+            _plane = new Plane(Point3d.Origin, ucsZAxis);
 
             Polyline pl = Entity as Polyline;
             pl.SetDatabaseDefaults();
 
-            pl.Normal = oldZAxis;
-            Vector3d distance = wcs.Origin.Project(_plane, oldZAxis) - wcs.Origin;
+            pl.Normal = ucsZAxis;
+            Vector3d distance = ucsCoordSystem.Origin.Project(_plane, ucsZAxis) - ucsCoordSystem.Origin;
             // Elevation is the signed offset of the UCS origin along the UCS Z axis. It is
             // negative when the projection onto the plane points along Z, that is, when the origin
             // lies below the plane.
-            pl.Elevation = distance.IsCodirectionalTo(oldZAxis) ? -distance.Length : distance.Length;
+            pl.Elevation = distance.IsCodirectionalTo(ucsZAxis) ? -distance.Length : distance.Length;
             // The trailing vertex must exist before the first Sampler call, or Sampler cancels
             // with zero vertices.
             AddDummyVertex();
@@ -197,13 +197,13 @@ namespace IXDELOR
             }
         }
 
-        public void Append(object obj)
+        public void Append(object lineObject)
         {
             Database wdb = HostApplicationServices.WorkingDatabase;
             Document doc = Application.DocumentManager.MdiActiveDocument;
 
-            Conductor conductor = obj as Conductor;
-            Trench trench = obj as Trench;
+            Conductor conductor = lineObject as Conductor;
+            Trench trench = lineObject as Trench;
 
             // lock the document, as we are going to modify the database
             using (doc.LockDocument())

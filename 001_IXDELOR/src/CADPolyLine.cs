@@ -30,8 +30,7 @@ namespace IXDELOR
             using (Transaction tr = ed.Document.Database.TransactionManager.StartTransaction())
             {
 
-                var id = ObjId;
-                DBObject ent = tr.GetObject(id, OpenMode.ForRead) as Entity;
+                DBObject ent = tr.GetObject(ObjId, OpenMode.ForRead) as Entity;
 
                 // An exact type check, so classes derived from Polyline are not measured.
                 if (ent.GetType() == typeof(Polyline))

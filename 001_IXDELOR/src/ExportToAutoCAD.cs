@@ -528,9 +528,9 @@ namespace IXDELOR
             for (var c = 2; c < dataTable.Columns.Count; c++)
             {
                 var sumCab = 0.0;
-                foreach (var h1 in dataTable.Rows.Cast<DataRow>().Where(row => row.Field<double?>(c).HasValue))
+                foreach (var dataRow in dataTable.Rows.Cast<DataRow>().Where(row => row.Field<double?>(c).HasValue))
                 {
-                    sumCab += h1.Field<double>(c);
+                    sumCab += dataRow.Field<double>(c);
                 }
 
                 cadTable.Cells[cadTable.Rows.Count() - 1, c].TextString = sumCab.ToString(DAL.preferences.Culture);
@@ -633,8 +633,7 @@ namespace IXDELOR
             {
                 for (var c = 0; c < dataTable.Columns.Count; c++)
                 {
-                    var cellTxt = dataTable.Rows[r].ItemArray[c].ToString();
-                    cadTable.Cells[r, c].TextString = cellTxt;
+                    cadTable.Cells[r, c].TextString = dataTable.Rows[r].ItemArray[c].ToString();
                 }
             }
 
@@ -653,7 +652,6 @@ namespace IXDELOR
                 cadTable.InsertRows(0, 10, 1);
                 // The title cell spans all columns.
                 cadTable.MergeCells(CADb.CellRange.Create(cadTable, 0, 0, 0, cadTable.Columns.Count() - 1));
-                var sheetName = dataTable.TableName;
                 cadTable.Cells[0, 0].TextString = dataTable.TableName;
             }
 

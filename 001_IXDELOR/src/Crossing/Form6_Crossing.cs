@@ -195,7 +195,7 @@ public class Form6_Crossing : Form
         {
             // The dialog is closed before the point prompt so the user can pick in the drawing.
             Close();
-            DrawRsults();
+            DrawResults();
         }
         else
         {
@@ -208,7 +208,7 @@ public class Form6_Crossing : Form
     /// elevation ruler, then inserts one reference at the picked point. A cancelled pick returns
     /// before anything is created.
     /// </summary>
-    public void DrawRsults()
+    public void DrawResults()
     {
         var ed = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;
         var db = HostApplicationServices.WorkingDatabase;
@@ -656,19 +656,19 @@ public class Form6_Crossing : Form
     private void tb_positionZ_TextChanged(object sender, EventArgs e)
     {
         var tb = (TextBox)sender;
-        double temp;
-        if (double.TryParse(tb.Text, NumberStyles.Number, culture, out temp))
+        double positionZ;
+        if (double.TryParse(tb.Text, NumberStyles.Number, culture, out positionZ))
         {
             switch (tb.Name)
             {
                 case "tb_uPole1_positionZ":
-                    uPole1.Position = new Point3d(uPole1.Position.X, uPole1.Position.Y, temp);
+                    uPole1.Position = new Point3d(uPole1.Position.X, uPole1.Position.Y, positionZ);
                     break;
                 case "tb_uPole2_positionZ":
-                    uPole2.Position = new Point3d(uPole2.Position.X, uPole2.Position.Y, temp);
+                    uPole2.Position = new Point3d(uPole2.Position.X, uPole2.Position.Y, positionZ);
                     break;
                 case "tb_object_topPointZ":
-                    CrossObject.TopPoint = new Point3d(CrossObject.TopPoint.X, CrossObject.TopPoint.Y, temp);
+                    CrossObject.TopPoint = new Point3d(CrossObject.TopPoint.X, CrossObject.TopPoint.Y, positionZ);
                     break;
             }
         }
