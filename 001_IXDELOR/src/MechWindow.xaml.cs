@@ -99,7 +99,7 @@ namespace IXDELOR
     public class Mech_General_ViewModel : INotifyPropertyChanged
     {
         //constructor
-        public Mech_General_ViewModel(bool flag)
+        public Mech_General_ViewModel(bool withDefaultModel)
         {
             Models = new ObservableCollection<VM_Calculation>();
             VM_Calculation model = new VM_Calculation("Расчет N1");
@@ -306,8 +306,8 @@ namespace IXDELOR
                                 return;
                             }
                             // Branches can be calculated only when at least one conductor has
-                            // Voltage 0.
-                            if (!vm.SavedConductors.Any(n => n.Voltage==0) && vm.Branches.Any())
+                            // LV voltage.
+                            if (!vm.SavedConductors.Any(n => n.Voltage==Mech.Conductor.voltage.LV) && vm.Branches.Any())
                             {
                                 MessageBox.Show("Для ответвлений к вводам необходимо задать провод магистрали ВЛ", "Ошибка", MessageBoxButton.OK, MessageBoxImage.Warning);
                                 return;
@@ -444,7 +444,7 @@ namespace IXDELOR
             // Walk both strings
             int xIndex = 0, yIndex = 0;
             int chunkResult = 0;
-            int yChunk = 0;
+            int yNumber = 0;
             // Each pass cuts one chunk from each string and compares them. The first unequal pair
             // decides the result.
             while (xIndex < x.Length || yIndex < y.Length)
@@ -498,13 +498,13 @@ namespace IXDELOR
                     // Leading zeros are ignored, so "007" equals "7" and the comparison moves to
                     // the next chunk. A run longer than Int32 allows makes Convert.ToInt32 throw
                     // OverflowException.
-                    int xINt = Convert.ToInt32(xChars.ToString());
-                    yChunk = Convert.ToInt32(yChars.ToString());
-                    if (xINt < yChunk)
+                    int xNumber = Convert.ToInt32(xChars.ToString());
+                    yNumber = Convert.ToInt32(yChars.ToString());
+                    if (xNumber < yNumber)
                     {
                         chunkResult = -1;
                     }
-                    if (xINt > yChunk)
+                    if (xNumber > yNumber)
                     {
                         chunkResult = 1;
                     }

@@ -764,21 +764,21 @@ namespace IXDELOR
 
             //Группировка по названию фидера
             //группировка, проверка, создание фидеров с проводами
-            var gr = VM_conductors.GroupBy(n => n.FeederName); //группировка
-            foreach (var g in gr)
+            var feederGroups = VM_conductors.GroupBy(n => n.FeederName); //группировка
+            foreach (var feederGroup in feederGroups)
             {
                 //проверка на проводники разного напряжения внутри одного фидера
-                if (g.Select(n => n.Voltage).Distinct().Count() > 1) //если более 1, то ошибка
+                if (feederGroup.Select(n => n.Voltage).Distinct().Count() > 1) //если более 1, то ошибка
                 {
                     MessageBox.Show("Проводники разного напряжения не могут принадлежать одному фидеру", "Некорректные исходные данные", MessageBoxButton.OK, MessageBoxImage.Warning);
                     return;
                 }
 
                 //создание нового фидера
-                Mech.Feeder feeder = new Mech.Feeder(new List<Mech.Conductor>(), g.Key);
+                Mech.Feeder feeder = new Mech.Feeder(new List<Mech.Conductor>(), feederGroup.Key);
 
                 //заполнение фидера проводниками
-                foreach (VM_Conductor item in g)
+                foreach (VM_Conductor item in feederGroup)
                 {
                     Mech.Conductor conductor = item.ToConductor();
                     double minClearance = conductor.GetClearance(climat.typeOfTerrain);
@@ -815,7 +815,7 @@ namespace IXDELOR
             string path = Path.Combine(Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop), "Mech.pdf");
 
             //Запись в PDF
-            Microsoft.Win32.SaveFileDialog ofd = new Microsoft.Win32.SaveFileDialog
+            Microsoft.Win32.SaveFileDialog saveFileDialog = new Microsoft.Win32.SaveFileDialog
             {
                 FileName = Name + ".pdf",
                 DefaultExt = ".pdf",
@@ -823,9 +823,9 @@ namespace IXDELOR
             };
 
             // Process save file dialog box results 
-            if (ofd.ShowDialog() == true)
+            if (saveFileDialog.ShowDialog() == true)
             {
-                path = ofd.FileName;
+                path = saveFileDialog.FileName;
 
                 Mech.OutPDF op = new Mech.OutPDF();
                 op.WriteHeader("Исходные данные", 1);
@@ -922,10 +922,10 @@ namespace IXDELOR
             // 50 / 2 + 1 = 26 spans (20, 22, ..., 70), and with step 3 it gives 17 (20, ..., 68).
             // A step of zero or less gives spanMin alone. If spanMax is below spanMin, the count is
             // zero or negative and the list is empty.
-            int num = spanStep > 0 ? (int)Math.Floor((spanMax - spanMin) / spanStep + 1e-9) + 1 : 1;
+            int count = spanStep > 0 ? (int)Math.Floor((spanMax - spanMin) / spanStep + 1e-9) + 1 : 1;
 
             List<double> spans = new List<double>();
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < count; i++)
             {
                 spans.Add(spanMin + i * spanStep);
             }

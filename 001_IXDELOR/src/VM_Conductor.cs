@@ -214,8 +214,7 @@ namespace IXDELOR
         {
             // This is a shallow copy, so the PropertyChanged delegate is copied too. Until it is
             // reassigned, the clone raises events to the original's subscribers.
-            VM_Conductor _objCopy = this.MemberwiseClone() as VM_Conductor;
-            return _objCopy;
+            return this.MemberwiseClone();
         }
         #endregion
 
@@ -225,14 +224,14 @@ namespace IXDELOR
         {
             // Rows.Find needs a primary key on the conductors table, and the lookup is by Name. A
             // wire without a row, or with an empty Tmax, yields null rather than an exception.
-            DataRow res1 = DAL.myDataSet.Tables["conductors"].Rows.Find(Name);
-            if (res1 == null||res1.Field<double?>("Tmax")==null) { return null;}
+            DataRow conductorRow = DAL.myDataSet.Tables["conductors"].Rows.Find(Name);
+            if (conductorRow == null||conductorRow.Field<double?>("Tmax")==null) { return null;}
             // A matching row in elements is expected. The weight field is read as a non-nullable
             // double.
-            DataRow res2 =DAL.myDataSet.Tables["elements"].Rows.Find(Name);
-            double weight = res2.Field<double>("weight");
+            DataRow elementRow =DAL.myDataSet.Tables["elements"].Rows.Find(Name);
+            double weight = elementRow.Field<double>("weight");
             Mech.Conductor.voltage _voltage;
-            string id_type = res1.Field<string>("id_type");
+            string id_type = conductorRow.Field<string>("id_type");
             // Only these two type ids are treated as carrying 10 kV voltage. The Voltage property
             // of this object is not used here.
             if (id_type == "OHLwire10" || id_type == "ucabel10")
@@ -243,44 +242,40 @@ namespace IXDELOR
             {
                 _voltage = Mech.Conductor.voltage.LV;
             }
-            double tVin;
+            double tVib;
             // Where no vibration limit is stored, the annual maximum tension is used in its place.
-            if (res1.Field<double?>("Tmax_annual_vib") != null)
+            if (conductorRow.Field<double?>("Tmax_annual_vib") != null)
             {
-                tVin = res1.Field<double>("Tmax_annual_vib");
+                tVib = conductorRow.Field<double>("Tmax_annual_vib");
             }
             else
             {
-                tVin = res1.Field<double>("Tmax_annual");
+                tVib = conductorRow.Field<double>("Tmax_annual");
             }
             // The arguments are positional and must follow the constructor's parameter order.
             // Several of them are doubles of similar meaning, so a swap would still compile.
-            Mech.Conductor res = new Mech.Conductor(res1.Field<string>("id_element"), res1.Field<double>("diameter"), weight, res1.Field<double>("cross_section"), res1.Field<double>("elastic_module"), res1.Field<double>("alpha"), res1.Field<double>("Tmax"), res1.Field<double>("Tmax_annual"), tVin, Tн, Y, _voltage, res1.Field<double>("clearance_pop"), res1.Field<double>("clearance_unpop"), X);
-
-            return res;
+            return new Mech.Conductor(conductorRow.Field<string>("id_element"), conductorRow.Field<double>("diameter"), weight, conductorRow.Field<double>("cross_section"), conductorRow.Field<double>("elastic_module"), conductorRow.Field<double>("alpha"), conductorRow.Field<double>("Tmax"), conductorRow.Field<double>("Tmax_annual"), tVib, Tн, Y, _voltage, conductorRow.Field<double>("clearance_pop"), conductorRow.Field<double>("clearance_unpop"), X);
         }
 
         public Mech.Branch ToBranch()
         {
-            DataRow res1 = DAL.myDataSet.Tables["conductors"].Rows.Find(Name);
+            DataRow conductorRow = DAL.myDataSet.Tables["conductors"].Rows.Find(Name);
             // The same lookup rules as in ToConductor apply. A branch carries Span instead of
             // voltage, clearances and sag.
-            if (res1 == null || res1.Field<double?>("Tmax") == null) { return null; }
-            DataRow res2 = DAL.myDataSet.Tables["elements"].Rows.Find(Name);
-            double weight = res2.Field<double>("weight");
+            if (conductorRow == null || conductorRow.Field<double?>("Tmax") == null) { return null; }
+            DataRow elementRow = DAL.myDataSet.Tables["elements"].Rows.Find(Name);
+            double weight = elementRow.Field<double>("weight");
 
-            double tVin;
-            if (res1.Field<double?>("Tmax_annual_vib") != null)
+            double tVib;
+            if (conductorRow.Field<double?>("Tmax_annual_vib") != null)
             {
-                tVin = res1.Field<double>("Tmax_annual_vib");
+                tVib = conductorRow.Field<double>("Tmax_annual_vib");
             }
             else
             {
-                tVin = res1.Field<double>("Tmax_annual");
+                tVib = conductorRow.Field<double>("Tmax_annual");
             }
-            Mech.Branch res = new Mech.Branch(res1.Field<string>("id_element"), res1.Field<double>("diameter"), weight, res1.Field<double>("cross_section"), res1.Field<double>("elastic_module"), res1.Field<double>("alpha"), res1.Field<double>("Tmax"), res1.Field<double>("Tmax_annual"), tVin, Tн, Y, Span);
-
-            return res;
+            return new Mech.Branch(conductorRow.Field<string>("id_element"), conductorRow.Field<double>("diameter"), weight, conductorRow.Field<double>("cross_section"), conductorRow.Field<double>("elastic_module"), conductorRow.Field<double>("alpha"), conductorRow.Field<double>("Tmax"), conductorRow.Field<double>("Tmax_annual"), tVib, Tн, Y, Span);
         }
 
         #endregion
