@@ -513,31 +513,32 @@ namespace IXDELOR
                         popPanel.Children.Add(newPopFilePanel(l.Field<string>("link_url"), l.Field<string>("link_text")));
                     }
 
-                    // Horizontal placement. treeItemLeft is the item's right edge in tree
-                    // coordinates, and temp is how far that edge sits inside the tree's visible
-                    // width. For example, a tree 300 wide with an item ending at 350 gives temp =
-                    // -50, which pulls the popup back 50 units to the tree's edge.
+                    // Horizontal placement. treeItemRight is the item's right edge in tree
+                    // coordinates, and spaceToTreeEdge is how far that edge sits inside the
+                    // tree's visible width. For example, a tree 300 wide with an item ending at
+                    // 350 gives spaceToTreeEdge = -50, which pulls the popup back 50 units to the
+                    // tree's edge.
                     double screenWidth = SystemParameters.FullPrimaryScreenWidth;
-                    double treeItemLeft = sp.TranslatePoint(new Point(sp.ActualWidth, 0), treeView1).X;
-                    double temp = treeView1.ActualWidth - treeItemLeft;
+                    double treeItemRight = sp.TranslatePoint(new Point(sp.ActualWidth, 0), treeView1).X;
+                    double spaceToTreeEdge = treeView1.ActualWidth - treeItemRight;
                     double treeItemPopupBorderLeft;
-                    if (temp < 0)
+                    if (spaceToTreeEdge < 0)
                     {
-                        treeItemPopupBorderLeft = treeItemLeft + temp;
+                        treeItemPopupBorderLeft = treeItemRight + spaceToTreeEdge;
                     }
                     else
                     {
-                        treeItemPopupBorderLeft = treeItemLeft;
+                        treeItemPopupBorderLeft = treeItemRight;
                     }
 
                     // popup box with the full text
-                    if (sp.PointToScreen(new Point(treeItemPopupBorderLeft + popBorder.ActualWidth, 0)).X - screenWidth > 0 || temp > 0)
+                    if (sp.PointToScreen(new Point(treeItemPopupBorderLeft + popBorder.ActualWidth, 0)).X - screenWidth > 0 || spaceToTreeEdge > 0)
                     {
                         myPopup.HorizontalOffset = 0;
                     }
                     else
                     {
-                        myPopup.HorizontalOffset = temp;
+                        myPopup.HorizontalOffset = spaceToTreeEdge;
                     }
                 };
             _popupTimer.Start();

@@ -35,7 +35,7 @@ namespace IXDELOR
             this.Controls.Add(this.treeView1);
             this.Name = "Ctrl2_InsertPline";
             this.Size = new System.Drawing.Size(255, 576);
-            this.Load += new System.EventHandler(this.Ctrl3_InsertConductor_Load);
+            this.Load += new System.EventHandler(this.Ctrl2_InsertPline_Load);
             this.ResumeLayout(false);
         }
 

@@ -26,7 +26,7 @@ namespace IXDELOR
             if (saveCI != null) System.Threading.Thread.CurrentThread.CurrentUICulture = saveCI;
         }
 
-        private void Ctrl3_InsertConductor_Load(object sender, EventArgs e)
+        private void Ctrl2_InsertPline_Load(object sender, EventArgs e)
         {
             myImageList = new ImageList();
             myImageList.Images.Add(Res_Images.folder);
@@ -92,7 +92,7 @@ namespace IXDELOR
                 TreeNode treeNode = new TreeNode();
                 treeNode.Text = elementID;
                 treeNode.Name = "conductor";
-                treeNode.Tag = elementID.ToString();
+                treeNode.Tag = elementID;
                 treeNode.ImageIndex = treeNode.SelectedImageIndex = 2;            
                 
                 parentNode.Nodes.Add(treeNode);            

@@ -25,8 +25,7 @@ namespace IXDELOR
 
         private void Form0_AboutBox_Load(object sender, EventArgs e)
         {
-            string platform = String.Empty;
-            platform = "AutoCAD 2012-2019";
+            string platform = "AutoCAD 2012-2019";
             // Two spaces separate product, version and platform; the platform text is fixed and
             // not read from the assembly.
             this.labelProductName.Text = String.Format("{0}  v{1}  {2}", AssemblyProduct, AssemblyVersion, platform);

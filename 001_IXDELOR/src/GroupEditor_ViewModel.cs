@@ -322,23 +322,21 @@ namespace IXDELOR
                                           }
                                           else //если в блоке не было такого
                                           {
-                                              var part_last = new Part(row.Field<string>("item_name"), val_new_double, true, string.Empty);
-                                              item.Parts.Add(part_last);
+                                              item.Parts.Add(new Part(row.Field<string>("item_name"), val_new_double, true, string.Empty));
                                           }
                                           continue;
                                       }
                                   case DataRowState.Added:
                                       {
-                                          string s = row.Field<string>(col.ColumnName);
-                                          if (!MyTryParse(s, out double val_ch))
+                                          string val_new = row.Field<string>(col.ColumnName);
+                                          if (!MyTryParse(val_new, out double val_new_double))
                                           {
                                               System.Windows.MessageBox.Show(IXDELOR.Properties.Res_Strings.mess_InvalidDataInput, IXDELOR.Properties.Res_Strings.Warning, MessageBoxButton.OK, MessageBoxImage.Warning);
                                               return;
                                           }
-                                          if (!string.IsNullOrWhiteSpace(s) && val_ch != 0)
+                                          if (!string.IsNullOrWhiteSpace(val_new) && val_new_double != 0)
                                           {
-                                              var p_c = new Part(row.Field<string>("item_name"), val_ch, true, string.Empty);
-                                              item.Parts.Add(p_c);
+                                              item.Parts.Add(new Part(row.Field<string>("item_name"), val_new_double, true, string.Empty));
                                           }
 
                                           continue;
@@ -455,8 +453,8 @@ namespace IXDELOR
                     if (myTable.Rows[i].ItemArray[col.Ordinal] is DBNull)
                         continue;
                     string val = row_sum.Field<string>(col.ColumnName);
-                    if (MyTryParse(val, out double a))
-                        total += a;
+                    if (MyTryParse(val, out double parsedValue))
+                        total += parsedValue;
                 }
                 // Example: a total of 2.0000000001 is rounded to 7 places, giving 2, and then
                 // ceiled to 3 places, giving 2. Without the rounding it would become 2.001.
@@ -491,8 +489,8 @@ namespace IXDELOR
                     if (dataTbl.Rows[i].ItemArray[col.Ordinal] is DBNull)
                         continue;
                     string val = row.Field<string>(col.ColumnName);
-                    if (MyTryParse(val, out double a))
-                        total += a;
+                    if (MyTryParse(val, out double parsedValue))
+                        total += parsedValue;
                 }
                 row.SetField<string>("total", (Math.Ceiling(Math.Round(total, 7) * 1000) / 1000).ToString(culture)); 
             }

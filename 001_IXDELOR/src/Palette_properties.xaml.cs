@@ -20,16 +20,16 @@ namespace IXDELOR
         public Palette_properties()
         {
             //Set the form-culture based on preferences
-            var culture1 = System.Threading.Thread.CurrentThread.CurrentUICulture;
+            var oldCulture = System.Threading.Thread.CurrentThread.CurrentUICulture;
             // The UI culture is switched only for InitializeComponent so resources resolve in the
             // preferred language; the previous culture is restored right after so the rest of the
             // host keeps its own culture.
             Thread.CurrentThread.CurrentUICulture = DAL.preferences.Culture;
             InitializeComponent();
-            if (culture1 != null)
+            if (oldCulture != null)
             {
                 //Restore the culture back to the OS-Culture after we initialized the Form
-                System.Threading.Thread.CurrentThread.CurrentUICulture = culture1;
+                System.Threading.Thread.CurrentThread.CurrentUICulture = oldCulture;
             }
             
         }
