@@ -7,7 +7,7 @@ using Xunit;
 
 namespace IXDELOR.Tests
 {
-    // Server mode against the MariaDB that .ci/run starts and fills with 001_IXDELOR/sql/ixdelor.sql.
+    // Server mode against the MariaDB that .ci/run starts and fills with IXDELOR/sql/ixdelor.sql.
     [Collection("DAL.myDataSet")]
     public class ServerModeTests : IDisposable
     {
